@@ -358,7 +358,7 @@ public class FollowCamera : MonoBehaviour {
             return;
         }
 		// The camera stays still while the mirror game state is active.
-		if(GameStateManager.instance && (GameStateManager.instance.gameState == GameState.Playing_Mirror))
+		if(GameStateManager.instance && (GameStateManager.instance.gameState == GameStateManager.GameState.Playing_Mirror))
 			return;
         switch (ViewState)
         {

@@ -64,7 +64,7 @@ public class GameFinishLayer : GamePopUpBase
 		}
 		// The target level is checked before GameConfig is changed, so a locked level opens the
 		// unlock popup and leaves the current mode and level as they were.
-		if (GameSave.instance.getLevelData(GameConfig.GameMode, carMode, num).nLevelState == LevelState.Upgrade)
+		if (GameSave.instance.getLevelData(GameConfig.GameMode, carMode, num).nLevelState == GameSave.LevelState.Lock)
 		{
 			GameUIManager.instance.pushLayer(GameUnLockLayer.instance);
 		}

@@ -34,7 +34,7 @@ public class GameLevelButton : MonoBehaviour {
                 // Looked up for the current game mode and car mode, so the same index shows
                 // different saves per mode.
                 GameSave.LevelData ld = GameSave.instance.getLevelData(GameConfig.GameMode, GameConfig.CarMode, m_Index);
-                if (ld.nLevelState == GameSave.LevelState.Locked)
+                if (ld.nLevelState == GameSave.LevelState.Lock)
                 {
                         // Locked buttons stay clickable so OnClick can open the unlock layer.
                         m_Button.isEnabled = true;
@@ -97,7 +97,7 @@ public class GameLevelButton : MonoBehaviour {
         
         private void OnClick()
         {
-                if(GameSave.instance.getLevelData(GameConfig.GameMode, GameConfig.CarMode, m_Index).nLevelState == GameSave.LevelState.Locked)
+                if(GameSave.instance.getLevelData(GameConfig.GameMode, GameConfig.CarMode, m_Index).nLevelState == GameSave.LevelState.Lock)
                 {
                         GameUnLockLayer.instance.unLockLevel = m_Index;
                         GameUIManager.instance.pushLayer(GameUnLockLayer.instance);

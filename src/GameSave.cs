@@ -186,9 +186,7 @@ public class GameSave
 
 	public bool rewindTime
 	{
-		// The getter always returns true whatever was stored; only the setter touches the saved
-		// value.
-		get { return true;}
+		get { return mGameData.nRewindTime;}
         set {
         	mGameData.nRewindTime = value; 
         	ObscuredPrefs.SetBool(GameDataKey.nOOKeyRewindTime, mGameData.nRewindTime);
@@ -380,11 +378,11 @@ public class GameSave
     #region save and load
     private void loadGameData()
     {
-		// Sound defaults to on, control direction to 0, control mode to Slide and quality to High
+		// Sound defaults to on, control direction to 0, control mode to BUTTONS and quality to High
 		// when no setting is stored.
 		mGameData.nSound 			= PlayerPrefs.GetInt(GameDataKey.nKeySound, 1) == 1;
 		mGameData.nControlDirection = (PlayerControlDirection)PlayerPrefs.GetInt(GameDataKey.nKeyControlDirection, 0);
-		mGameData.nControlMode 		= (PlayerControlMode)PlayerPrefs.GetInt(GameDataKey.nKeyControlMode, (int)PlayerControlMode.Slide);
+		mGameData.nControlMode 		= (PlayerControlMode)PlayerPrefs.GetInt(GameDataKey.nKeyControlMode, (int)PlayerControlMode.BUTTONS);
 		mGameData.nQuality 			= (Quality)PlayerPrefs.GetInt(GameDataKey.nKeyQuality, (int)Quality.High);
 
 		PlayerControlConfig.playerControlDirection 	= mGameData.nControlDirection;

@@ -16,7 +16,8 @@ public class GameStateManager : MonoBehaviour {
 		Crash,
 		WaitCountDown,
 		WaitToResume,
-		LevelUp
+		LevelUp,
+		Playing_Mirror
 	}
 
 	private GameState m_GameState;

@@ -2,8 +2,7 @@ using UnityEngine;
 using XQPlugins;
 
 /// <summary>
-/// Link to more games; it is shown only when no more-games URL is set, the reverse of
-/// MainLayerMoreGame.
+/// Link to more games; shown only when a more-games URL is set, as MainLayerMoreGame.
 /// </summary>
 public class LevelMoreGame : MonoBehaviour
 {
@@ -23,7 +22,7 @@ public class LevelMoreGame : MonoBehaviour
 
 	private void Start()
 	{
-		if (string.IsNullOrEmpty (XQMoreGame.instance.url)) 
+		if (!string.IsNullOrEmpty (XQMoreGame.instance.url)) 
 		{
 			gameObject.SetActive(true);		
 		} 

@@ -80,7 +80,7 @@ public class MyCarWheel : MonoBehaviour
 
 		// The wheel sits on the side named by the control direction, mirrored from the right edge
 		// otherwise; the pedal uses the opposite sides.
-		if (PlayerControlConfig.playerControlDirection == PlayerControlDirection.Direction_left)
+		if (PlayerControlConfig.playerControlDirection == PlayerControlDirection.LEFT)
 		{
 			wheelRect.x = pointx * pDpi - wheelRect.width/2;
 		}
@@ -97,7 +97,7 @@ public class MyCarWheel : MonoBehaviour
 		{
 			wheelRect.height = wheelRadius * pDpi * 4;
 			wheelRect.width = texScale * wheelRect.height;
-			if (PlayerControlConfig.playerControlDirection == PlayerControlDirection.Direction_left)
+			if (PlayerControlConfig.playerControlDirection == PlayerControlDirection.LEFT)
 			{
 				wheelRect.x = pointx * pDpi * 2 - wheelRect.width / 2;
 			}

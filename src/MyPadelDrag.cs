@@ -70,7 +70,7 @@ public class MyPadelDrag : MonoBehaviour
 		texRect.height = height * pDpi;//根据dpi换算出实际的显示
 		texRect.width = texRect.height * textureScale;//根据纹理计算出真正的宽度
 		
-		if (PlayerControlConfig.playerControlDirection == PlayerControlDirection.Direction_left)
+		if (PlayerControlConfig.playerControlDirection == PlayerControlDirection.LEFT)
 		{
 			texRect.x = Screen.width - pointx * pDpi - texRect.width / 2;
 		}
@@ -85,7 +85,7 @@ public class MyPadelDrag : MonoBehaviour
 		{
 			texRect.height = height * pDpi * 2;
 			texRect.width = textureScale * texRect.height;
-			if (PlayerControlConfig.playerControlDirection == PlayerControlDirection.Direction_left)
+			if (PlayerControlConfig.playerControlDirection == PlayerControlDirection.LEFT)
 			{
 				texRect.x = Screen.width - pointx * pDpi * 2 - texRect.width * 0.5f;
 			}

@@ -195,9 +195,9 @@ public class PauseLayer : GamePopUpBase {
 	            {
         	           l.shadows = LightShadows.Soft;
         	           l.shadowStrength = 0.9f;
-        	           // The Pilotage car mode at level 7 uses a larger shadow bias than the
+        	           // The Limousine car mode at level 7 uses a larger shadow bias than the
         	           // others.
-        	           if (GameConfig.CarMode == CarModeEnum.Pilotage 
+        	           if (GameConfig.CarMode == CarMode.Limousine 
         	                   && GameConfig.Level == 7)
         	           {
             	                   l.shadowBias = 0.35f;

@@ -174,10 +174,10 @@ public class Player : MonoBehaviour
 	}
 	
 	void FixedUpdate () {
-		if (GameConfig.PlayerState == PlayerState.Start)
+		if (GameConfig.PlayerState == PlayerState.Play)
 		{
 			// One replay frame is recorded for each physics step, but only while the state is
-			// Start.
+			// Play.
 			SaveCurrentFrameReplayInfomation();
 		}
 	}

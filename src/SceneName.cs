@@ -9,9 +9,9 @@ public struct SceneName {
 	const string nGame = "level";
 	public static string LevelName(CarMode carMode,int index)
 	{
-		// Index 4 with the Normal car in Kids or Baby mode loads a separate scene with the
+		// Index 4 with the SmallCar in Kids or Baby mode loads a separate scene with the
 		// _smallcar suffix.
-		if(index == 4 && carMode == CarMode.Normal && (GameConfig.GameMode == GameMode.Kids || GameConfig.GameMode == GameMode.Baby) )
+		if(index == 4 && carMode == CarMode.SmallCar && (GameConfig.GameMode == GameMode.Kids || GameConfig.GameMode == GameMode.Baby) )
 		{
 			return nGame + ((int)carMode * 10 + index + 1) + "_smallcar";
 		}

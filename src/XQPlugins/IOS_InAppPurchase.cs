@@ -27,8 +27,8 @@ namespace XQPlugins
             {
                 nProductIDs = new List<string>() {
                                                 "com.AlraTo.Parking3DCityCN.RewindTime"
-                                                ,"com.AlraTo.Parking3DCityCN.UnLockKids"
                                                 ,"com.AlraTo.Parking3DCityCN.UnLockFun"
+                                                ,"com.AlraTo.Parking3DCityCN.UnLockKids"
                                                 ,"com.AlraTo.Parking3DCityCN.UnLockBaby"
                                                 , "com.AlraTo.Parking3DCityCN.UnLockAllLevels"
                                                 , "com.AlraTo.Parking3DCityCN.UnLockAll"
@@ -40,8 +40,8 @@ namespace XQPlugins
             {
                 nProductIDs = new List<string>() {
                                                 "com.AlraTo.Parking3DCityEN.RewindTime"
-                                                , "com.AlraTo.Parking3DCityEN.UnLockKids"
                                                 , "com.AlraTo.Parking3DCityEN.UnLockFun"
+                                                , "com.AlraTo.Parking3DCityEN.UnLockKids"
                                                 ,"com.AlraTo.Parking3DCityEN.UnLockBaby"
                                                 , "com.AlraTo.Parking3DCityEN.UnLockAllLevels"
                                                 , "com.AlraTo.Parking3DCityEN.UnLockAll"
