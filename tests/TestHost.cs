@@ -16,6 +16,8 @@ public static class TestHost
 	/// <summary>Everything back to a first start on this device, with an empty save file.</summary>
 	public static void Fresh(string deviceId = "this-device")
 	{
+		if (PrefsFile != null && PrefsFile.Contains("parking-prefs-"))
+			File.Delete(PrefsFile);
 		Restart(Path.Combine(Path.GetTempPath(), "parking-prefs-" + Guid.NewGuid().ToString("N") + ".txt"), deviceId);
 	}
 
@@ -26,6 +28,7 @@ public static class TestHost
 		Environment.SetEnvironmentVariable("DEVICE_ID", deviceId);
 		Engine.Reset();
 		typeof(GameSave).GetField("_instance", BindingFlags.NonPublic | BindingFlags.Static).SetValue(null, null);
+		typeof(XQPlugins.IOS_GameCenter).GetField("IsInitialized", BindingFlags.NonPublic | BindingFlags.Static).SetValue(null, false);
 		GameConfig.GameMode = GameMode.Normal;
 		GameConfig.CarMode = CarMode.SmallCar;
 		GameConfig.Level = 0;

@@ -18,7 +18,7 @@ namespace CodeStage.AntiCheat.ObscuredTypes
 			Strict
 		}
 
-		public const string CryptoKey = "parking3d";
+		public const string CryptoKey = "obscured-prefs";
 
 		public static DeviceLockLevel lockToDevice = DeviceLockLevel.None;
 
