@@ -110,10 +110,32 @@ public static class HostCommands
 			Console.WriteLine(path + " is hidden or switched off: nothing happens");
 			return;
 		}
+		if (Clipped(g))
+		{
+			Console.WriteLine(path + " is off the screen or clipped: nothing happens");
+			return;
+		}
 		if (arg == null)
 			g.SendMessage(message, SendMessageOptions.DontRequireReceiver);
 		else
 			g.SendMessage(message, arg, SendMessageOptions.DontRequireReceiver);
+	}
+
+	/// <summary>As NGUI's touch test: an object outside the clip region of a clipping UIPanel above it (a menu root clips
+	/// to the screen, a scroll view to its page) cannot be touched.</summary>
+	static bool Clipped(GameObject g)
+	{
+		for (Transform t = g.transform; t != null; t = t.parent)
+		{
+			UIPanel p = t.GetComponent<UIPanel>();
+			if (p == null || p.clipping == UIDrawCall.Clipping.None || p.finalClipRegion.z <= 0 || p.finalClipRegion.w <= 0)
+				continue;
+			Vector3 l = t.InverseTransformPoint(g.transform.position);
+			Vector4 r = p.finalClipRegion;
+			if (Mathf.Abs(l.x - r.x) > r.z / 2 || Mathf.Abs(l.y - r.y) > r.w / 2)
+				return true;
+		}
+		return false;
 	}
 
 	public static string Show(Transform t, string indent)

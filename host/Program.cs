@@ -11,6 +11,7 @@ public static class Program
 		TextReader input = args.Length > 0 ? new StreamReader(args[0]) : Console.In;
 		Scenes.Register();
 		Engine.LoadScene(SceneName.nMain);
+		Engine.Step();
 		string line;
 		while ((line = input.ReadLine()) != null)
 		{

@@ -2,7 +2,7 @@ using UnityEngine;
 
 /// <summary>
 /// The main menu's pop-up for a locked level, as GameUnLockLayer: free unlock by ad or buy all
-/// levels.
+/// levels (unlike its in-game twin, both buttons are shown).
 /// </summary>
 public class UnLockLayer : MainPopUpBase
 {
@@ -55,18 +55,14 @@ public class UnLockLayer : MainPopUpBase
 	}
 
 	/// <summary>
-	/// Only the ad button is shown, in the spot the buy button would take.
+	/// Both ways are offered here: the free unlock by ad and the purchase of all levels.
 	/// </summary>
 	public override void initLayer()
 	{
-		m_ButtonBuy.gameObject.SetActive(false);
-		m_SpriteBuy.gameObject.SetActive(false);
-
 		m_ButtonFree.gameObject.SetActive(true);
 		m_SpriteFree.gameObject.SetActive(true);
-
-		m_ButtonFree.transform.localPosition = new Vector3(250, -35, 0);
-		m_SpriteFree.transform.localPosition = new Vector3(-140, -35, 0);
+		m_ButtonBuy.gameObject.SetActive(true);
+		m_SpriteBuy.gameObject.SetActive(true);
 	}
 
 	public void callback_FinishMedia()
