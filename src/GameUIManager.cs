@@ -170,9 +170,9 @@ public class GameUIManager : MonoBehaviour {
 
 		Player.Instance().GameStart();
 
-		SoundControl.instance.PlaySound(SoundEnum.Engine);
-
 		GameConfig.GameSoundOpen = GameSave.instance.sound;
+
+		SoundControl.instance.PlaySound(SoundEnum.Engine);
 	}
 
 	public static void callback_StartGame()

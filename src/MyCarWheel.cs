@@ -386,9 +386,9 @@ public class MyCarWheel : MonoBehaviour
 
         sqrtOA = 0;
         sqrtOB = 0;
-        if (pointOA.x != 0 && pointOA.y != 0)
+        if (pointOA.x != 0 || pointOA.y != 0)
             sqrtOA = Mathf.Sqrt(Mathf.Pow(pointOA.x, 2) + Mathf.Pow(pointOA.y, 2));
-        if (pointOB.x != 0 && pointOB.y != 0)
+        if (pointOB.x != 0 || pointOB.y != 0)
             sqrtOB = Mathf.Sqrt(Mathf.Pow(pointOB.x, 2) + Mathf.Pow(pointOB.y, 2));
 
         qurtab = sqrtOA * sqrtOB;

@@ -1,5 +1,4 @@
 // The main menu's jobs (issue 3), each through MainScene as the host builds it and the game's own code.
-using System.Reflection;
 using EngineHost;
 using UnityEngine;
 using XQPlugins;
@@ -20,11 +19,9 @@ public class MainMenuTests
 		return TestHost.Get<UIWidget>(path).enabled;
 	}
 
-	/// <summary>A level passed in the time given (hundredths). Game Center's stand-in is set up once a process, as on a
-	/// device; TestHost's engine reset drops that object, so its static flag is cleared here too.</summary>
+	/// <summary>A level passed in the time given (hundredths).</summary>
 	static void Pass(GameMode mode, CarMode car, int level, int time)
 	{
-		typeof(IOS_GameCenter).GetField("IsInitialized", BindingFlags.NonPublic | BindingFlags.Static).SetValue(null, false);
 		GameSave.instance.setLevelPass(mode, car, level, time);
 	}
 
