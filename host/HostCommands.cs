@@ -30,11 +30,13 @@ public static class HostCommands
 
 	static bool Run(string command, string[] w)
 	{
+		// A lone PATH may hold spaces ("show UIRoot/MainLayer/ButtonCar0/Label Stars").
+		string path = w.Length > 1 ? string.Join(" ", w, 1, w.Length - 1) : null;
 		switch (command)
 		{
-			case "click": Send(w[1], "OnClick", null); break;
-			case "press": Send(w[1], "OnPress", true); break;
-			case "release": Send(w[1], "OnPress", false); break;
+			case "click": Send(path, "OnClick", null); break;
+			case "press": Send(path, "OnPress", true); break;
+			case "release": Send(path, "OnPress", false); break;
 			case "slide":
 				UISlider slider = Component<UISlider>(w[1]);
 				if (slider != null) slider.value = F(w[2]);
@@ -64,7 +66,7 @@ public static class HostCommands
 				break;
 			case "wait": Engine.Run(F(w[1])); break;
 			case "show":
-				GameObject shown = Find(w[1]);
+				GameObject shown = Find(path);
 				if (shown != null) Console.Write(Show(shown.transform, ""));
 				break;
 			case "state": Console.Write(State()); break;
@@ -166,10 +168,22 @@ public static class HostCommands
 		if (c is UISlider) return "slider[" + ((UISlider)c).value.ToString("0.00", CultureInfo.InvariantCulture) + "]";
 		if (c is UIPanel) return "panel[" + Alpha(((UIPanel)c).alpha).Trim() + "]";
 		if (c is Camera) return "camera[" + off.Trim() + "]";
+		if (c is Renderer) return Material((Renderer)c);
 		if (c is Light) return "light[" + off + ((Light)c).intensity.ToString("0.##", CultureInfo.InvariantCulture) + "]";
 		if (c is MonoBehaviour && !(c is UIWidget) && c.GetType().Assembly == typeof(Player).Assembly && !c.GetType().FullName.StartsWith("UI"))
 			return c.GetType().Name + (off == "" ? "" : "[off]");
 		return null;
+	}
+
+	/// <summary>A renderer: on or off, and its material's name and colour (a gate turning green, a stop turning yellow).</summary>
+	static string Material(Renderer r)
+	{
+		Material m = r.sharedMaterial;
+		if (m == null)
+			return r.enabled ? "renderer" : "renderer[off]";
+		Color c = m.color;
+		string colour = c == Color.white ? "" : string.Format(CultureInfo.InvariantCulture, " rgb({0:0.##}, {1:0.##}, {2:0.##})", c.r, c.g, c.b);
+		return "renderer[" + (r.enabled ? "" : "off ") + m.name + colour + "]";
 	}
 
 	static string Alpha(float a)

@@ -86,6 +86,26 @@ public class LevelPlayerTests
 	}
 
 	[Fact]
+	public void Start_ThePedalStartsPlayWhenTheControllerHasItSwitchedOn()
+	{
+		// The controller prefab holds the older pedal switched off (it would zero the lever's throttle); switched on, a
+		// touch on it starts play as the lever does.
+		TestHost.Fresh();
+		Enter("level1");
+		MyPadelDrag pedal = TestHost.Find("CarController(Clone)/MyPadelDrag").GetComponent<MyPadelDrag>();
+		pedal.gameObject.SetActive(true);
+		TestHost.Do("wait 0.1");
+		Rect r = pedal.texRect;
+		Engine.SetTouch(0, new Vector2(r.center.x, Screen.height - r.center.y));
+		TestHost.Do("wait 0.2");
+		Assert.Equal(GameStateManager.GameState.Playing, GameStateManager.instance.gameState);
+		Assert.True(In.ThrottleInput > 0);
+		TestHost.Do("untouch 0", "wait 0.5");
+		Assert.Equal(0f, In.ThrottleInput);
+		NoExceptions();
+	}
+
+	[Fact]
 	public void Controls_TouchButtonsLeverBrakeAndGearDriveTheInputAndTheLights()
 	{
 		TestHost.Fresh();
