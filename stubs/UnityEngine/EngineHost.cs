@@ -53,12 +53,6 @@ namespace EngineHost
 		/// <summary>Device tilt: Input.acceleration.x and Input.gyro.gravity.x.</summary>
 		public static void SetTilt(float x) => Input.Tilt(x);
 
-		public static void SetScreen(int width, int height, float dpi)
-		{
-			Screen.width = width;
-			Screen.height = height;
-			Screen.dpi = dpi;
-		}
 
 		/// <summary>OnTriggerEnter/OnTriggerExit(Collider) to both objects (and their Rigidbody's objects), each with the other's
 		/// collider; an object without one is given a collider that only points at it.</summary>
@@ -87,16 +81,11 @@ namespace EngineHost
 
 		public static bool QuitRequested => Runtime.quit;
 
-		/// <summary>Live scene roots (DontDestroyOnLoad ones included), in creation order.</summary>
-		public static IEnumerable<GameObject> Roots() => Runtime.Scene().FindAll(g => g.transform.parent == null);
 
 		/// <summary>The scene object at "Root/Child/...", inactive ones included.</summary>
 		public static GameObject FindPath(string path) => Runtime.Find(path, true, true);
 
 		/// <summary>Exceptions thrown by scripts in messages, Invoke and coroutines (logged and survived, as Unity does).</summary>
 		public static IReadOnlyList<Exception> Exceptions => Runtime.errors;
-
-		/// <summary>When set, such an exception is thrown on to the caller of Step or the host command.</summary>
-		public static bool Rethrow { get { return Runtime.rethrow; } set { Runtime.rethrow = value; } }
 	}
 }

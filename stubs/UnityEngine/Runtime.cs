@@ -6,7 +6,6 @@ using System.Collections;
 using System.Collections.Generic;
 using System.Reflection;
 using System.Runtime.CompilerServices;
-using System.Runtime.ExceptionServices;
 
 namespace UnityEngine
 {
@@ -16,7 +15,7 @@ namespace UnityEngine
 		// Slack for times summed from float steps (0.02f five times is a hair under 0.1f).
 		const double Eps = 1e-5;
 		internal static int lastId, frame;
-		internal static bool quit, rethrow;
+		internal static bool quit;
 		internal static string scene = "";
 		internal static readonly List<Exception> errors = new List<Exception>();
 		internal static readonly Dictionary<string, Action> scenes = new Dictionary<string, Action>();
@@ -200,7 +199,6 @@ namespace UnityEngine
 		{
 			errors.Add(e);
 			Console.WriteLine("[exception] " + e.GetType().Name + ": " + e.Message + " " + (e.StackTrace ?? "").Split('\n')[0].Trim());
-			if (rethrow) ExceptionDispatchInfo.Capture(e).Throw();
 		}
 
 		internal static void Send(GameObject g, string name, object arg, SendMessageOptions options)
