@@ -35,10 +35,25 @@ public static class Build
 	/// <summary>A clickable NGUI button: collider, background sprite and UIButton.</summary>
 	public static UIButton Button(string name, Transform parent, float x = 0, float y = 0, string sprite = "")
 	{
+		return Button<UIButton>(name, parent, x, y, sprite);
+	}
+
+	/// <summary>A button of the game's own kind, or a script that hears clicks: collider, sprite and the component.</summary>
+	public static T Button<T>(string name, Transform parent, float x, float y, string sprite) where T : Component
+	{
 		GameObject g = Node(name, parent, x, y);
 		g.AddComponent<BoxCollider>();
 		g.AddComponent<UISprite>().spriteName = sprite;
-		return g.AddComponent<UIButton>();
+		return g.AddComponent<T>();
+	}
+
+	/// <summary>A choice button (ButtonControlMode, ButtonControlDirection) with the child that its Awake finds by name
+	/// and lights when chosen.</summary>
+	public static T Option<T>(string name, Transform parent, float x, float y, string onChild) where T : UIButton
+	{
+		T b = Button<T>(name, parent, x, y, name);
+		Sprite(onChild, b.transform, name + "_On");
+		return b;
 	}
 
 	public static UIImageButton ImageButton(string name, Transform parent, float x = 0, float y = 0, string sprite = "")

@@ -79,16 +79,6 @@ public static partial class Scenes
 		return g;
 	}
 
-	/// <summary>A control option of the pause layer: the button and its "on" sprite child (named as the script finds it).</summary>
-	static T GuiOption<T>(string name, Transform parent, float x, float y, string onSprite) where T : UIButton
-	{
-		GameObject g = Build.Node(name, parent, x, y);
-		g.AddComponent<BoxCollider>();
-		g.AddComponent<UISprite>().spriteName = name;
-		Build.Sprite(onSprite, g.transform, name + "_On");
-		return g.AddComponent<T>();
-	}
-
 	static PauseLayer GuiPauseLayer(Transform r)
 	{
 		PauseLayer p = Build.Add<PauseLayer>("PauseLayer", r);
@@ -103,11 +93,11 @@ public static partial class Scenes
 		p.m_ButtonRemoveAds = Build.Button("ButtonRemoveAds", t, 0, -480, "RemoveAds");
 		p.m_ButtonSound = Build.Button("ButtonSound", t, -200, 250, "SoundOn");
 		p.m_ButtonQuality = Build.Button("ButtonQuality", t, 200, 250, "Quality_Max_CN");
-		p.m_ButtonLeft = GuiOption<ButtonControlDirection>("ButtonLeft", t, -200, 100, "Sprite On");
-		p.m_ButtonRight = GuiOption<ButtonControlDirection>("ButtonRight", t, 200, 100, "Sprite On");
-		p.m_ButtonButtons = GuiOption<ButtonControlMode>("ButtonButtons", t, -300, -100, "Sprite  -On");
-		p.m_ButtonTilt = GuiOption<ButtonControlMode>("ButtonTilt", t, 0, -100, "Sprite  -On");
-		p.m_ButtonWheel = GuiOption<ButtonControlMode>("ButtonWheel", t, 300, -100, "Sprite  -On");
+		p.m_ButtonLeft = Build.Option<ButtonControlDirection>("ButtonLeft", t, -200, 100, "Sprite On");
+		p.m_ButtonRight = Build.Option<ButtonControlDirection>("ButtonRight", t, 200, 100, "Sprite On");
+		p.m_ButtonButtons = Build.Option<ButtonControlMode>("ButtonButtons", t, -300, -100, "Sprite  -On");
+		p.m_ButtonTilt = Build.Option<ButtonControlMode>("ButtonTilt", t, 0, -100, "Sprite  -On");
+		p.m_ButtonWheel = Build.Option<ButtonControlMode>("ButtonWheel", t, 300, -100, "Sprite  -On");
 		return p;
 	}
 

@@ -35,15 +35,6 @@ public static partial class Scenes
 		manager.m_AllPopUp = new GameObject[] { setting, unlock };
 	}
 
-	/// <summary>A button of its own class (a UIButton kind) with its collider and sprite.</summary>
-	static T Button<T>(string name, Transform parent, float x, float y, string sprite) where T : Component
-	{
-		GameObject g = Build.Node(name, parent, x, y);
-		g.AddComponent<BoxCollider>();
-		g.AddComponent<UISprite>().spriteName = sprite;
-		return g.AddComponent<T>();
-	}
-
 	/// <summary>A title in both languages: the Chinese one localised by LocalizationImages.</summary>
 	static GameObject[] Titles(Transform parent, string sprite, float y)
 	{
@@ -83,7 +74,7 @@ public static partial class Scenes
 
 		MainLayerUserID user = Build.Add<MainLayerUserID>("UserID", t, -700, 460);
 		user._LabelUserID = Build.Label("LabelUserID", user.transform);
-		Button<MainLayerMoreGame>("ButtonMoreGame", t, 860, -240, "ButtonMoreGame");
+		Build.Button<MainLayerMoreGame>("ButtonMoreGame", t, 860, -240, "ButtonMoreGame");
 		return layer.gameObject;
 	}
 
@@ -106,7 +97,7 @@ public static partial class Scenes
 		layer.m_ButtonPre = Build.Button("ButtonPrev", t, -640, 0, "ButtonPrev");
 		layer.m_ButtonNext = Build.Button("ButtonNext", t, 640, 0, "ButtonNext");
 		layer.m_PrefabOfLevel = LevelButtonPrefab();
-		Button<LevelMoreGame>("ButtonMoreGame", t, 860, -420, "ButtonMoreGame");
+		Build.Button<LevelMoreGame>("ButtonMoreGame", t, 860, -420, "ButtonMoreGame");
 		return layer.gameObject;
 	}
 
@@ -167,20 +158,12 @@ public static partial class Scenes
 		Build.Sprite("SpriteBG", t, "PopUpBG");
 		layer.m_ButtonClose = Build.Button("ButtonClose", t, 400, 260, "ButtonClose");
 		layer.m_ButtonSound = Build.Button("ButtonSound", t, 0, 150, "SoundOn");
-		layer.m_ButtonButtons = ControlButton<ButtonControlMode>("ButtonButtons", t, -260, 0, "Sprite  -On");
-		layer.m_ButtonTilt = ControlButton<ButtonControlMode>("ButtonTilt", t, 0, 0, "Sprite  -On");
-		layer.m_ButtonWheel = ControlButton<ButtonControlMode>("ButtonWheel", t, 260, 0, "Sprite  -On");
-		layer.m_ButtonLeft = ControlButton<ButtonControlDirection>("ButtonLeft", t, -130, -150, "Sprite On");
-		layer.m_ButtonRight = ControlButton<ButtonControlDirection>("ButtonRight", t, 130, -150, "Sprite On");
+		layer.m_ButtonButtons = Build.Option<ButtonControlMode>("ButtonButtons", t, -260, 0, "Sprite  -On");
+		layer.m_ButtonTilt = Build.Option<ButtonControlMode>("ButtonTilt", t, 0, 0, "Sprite  -On");
+		layer.m_ButtonWheel = Build.Option<ButtonControlMode>("ButtonWheel", t, 260, 0, "Sprite  -On");
+		layer.m_ButtonLeft = Build.Option<ButtonControlDirection>("ButtonLeft", t, -130, -150, "Sprite On");
+		layer.m_ButtonRight = Build.Option<ButtonControlDirection>("ButtonRight", t, 130, -150, "Sprite On");
 		return layer.gameObject;
-	}
-
-	/// <summary>A choice button with the child that its Awake finds by name and lights when chosen.</summary>
-	static T ControlButton<T>(string name, Transform parent, float x, float y, string onChild) where T : Component
-	{
-		T b = Button<T>(name, parent, x, y, name.Substring(6));
-		Build.Sprite(onChild, b.transform, "On");
-		return b;
 	}
 
 	static GameObject BuildUnLockLayer(Transform r)
