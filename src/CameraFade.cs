@@ -30,8 +30,7 @@ public class CameraFade : MonoBehaviour
 	public void FadeOut(){
 		m_flare.SetActive(true);
 		iTween.CameraFadeTo(0f,m_fadeOutTime);
-		// Disables the fade object after m_fadeInTime, not m_fadeOutTime.
-		Invoke("Disable",m_fadeInTime);
+		Invoke("Disable",m_fadeOutTime);
 	}
 	public void Disable(){
 		m_cameraFade.SetActive(false);

@@ -267,11 +267,12 @@ public class FollowCamera : MonoBehaviour {
 		carInSwipping = false;
 	}
 	/// <summary>
-	/// Also clears the finger when no swipe end arrives, e.g. for a short tap.
+	/// Also clears the swipe finger when it lifts without a swipe end, e.g. after a short tap.
 	/// </summary>
 	void On_TouchUp(Gesture gesture){
 
-        fIndex = -1;
+        if (gesture.fingerIndex == fIndex)
+            fIndex = -1;
 	}
 	
 	void On_PinchIn(Gesture gesture){

@@ -88,8 +88,7 @@ public class GameFinishLayer : GamePopUpBase
 
 	public override void initLayer()
 	{
-		// A crash hides Next. A finished level 9 hides Home rather than Next, and Next is
-		// otherwise only turned on, never off, in this branch.
+		// A crash hides Next; a finished level shows it, and a finished level 9 also hides Home.
 		if (GameStateManager.instance.gameState == GameStateManager.GameState.Crash)
 		{
 			this._GameFailLayer.gameObject.SetActive(true);
@@ -103,6 +102,7 @@ public class GameFinishLayer : GamePopUpBase
 			if (GameConfig.Level == 9)
 			{
 				this.m_ButtonHome.gameObject.SetActive(false);
+				this.m_ButtonNext.gameObject.SetActive(true);
 			}
 			else
 			{

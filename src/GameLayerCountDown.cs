@@ -40,10 +40,10 @@ public class GameLayerCountDown : MonoBehaviour
 		for (int i = 0; i < this.m_SpriteStars.Length; i++)
 		{
 			// Stars at or past the earned count fade out once. The TweenAlpha check stops the fade
-			// from restarting every tick.
+			// from restarting every tick; a star faded back in by a rewind may fade out again.
 			if (num <= i)
 			{
-				if (this.m_SpriteStars[i].GetComponent<TweenAlpha>() == null)
+				if (this.m_SpriteStars[i].GetComponent<TweenAlpha>() == null || this.m_SpriteStars[i].GetComponent<TweenAlpha>().to == 1f)
 				{
 					TweenAlpha.Begin(this.m_SpriteStars[i].gameObject, 0.5f, 0f);
 				}

@@ -222,6 +222,7 @@ public class GameLevelLayer : GamePopUpBase {
 
                 m_ButtonPre.gameObject.SetActive(!(m_PageIndex == 0));
                 m_ButtonNext.gameObject.SetActive(!(m_PageIndex == m_PageNum - 1));
+                m_ButtonNext.defaultColor = Color.white;
 
                 updatePage();
         }
@@ -237,6 +238,7 @@ public class GameLevelLayer : GamePopUpBase {
 
                 m_ButtonPre.gameObject.SetActive(!(m_PageIndex == 0));
                 m_ButtonNext.gameObject.SetActive(!(m_PageIndex == m_PageNum - 1));
+                m_ButtonPre.defaultColor = Color.white;
 
                 updatePage();
         }

@@ -157,15 +157,17 @@ public class GameRePlayLayer : GamePopUpBase
 	}
 
 	/// <summary>
-	/// Resuming clears the whole popup stack directly instead of popping, so the shade and stack
-	/// are not animated back layer by layer.
+	/// Resuming clears the whole popup stack directly instead of popping, so the stack is not
+	/// animated back layer by layer; the shade fades out at once.
 	/// </summary>
 	void OnResume(GameObject obj)
 	{
 		SoundControl.instance.PlaySound(SoundEnum.ReLive);
+		m_TargetFrame = m_CurFrame;
 		Player.Instance().EndReplay();
 		
 		GameUIManager.instance.ArrayList.Clear();
+		TweenAlpha.Begin(GameUIManager.instance.m_TextureShade.gameObject, 0.3f, 0f);
 		moveLayerToBottom();
 
 		GameStateManager.instance.gameState = GameStateManager.GameState.Playing;

@@ -153,8 +153,8 @@ public class GameUIManager : MonoBehaviour {
 
 		m_ArrayList.RemoveAt(m_ArrayList.Count - 1);
 
-		// The shade fades out on every pop, even when another layer is still in the stack.
-		setShadeEnable(false);
+		// The shade fades out once no layer is left in the stack.
+		setShadeEnable(m_ArrayList.Count > 0);
 	}
 
 	public static void callback_LoadFinish()

@@ -254,8 +254,7 @@ public class LevelLayer : MainLayerBase
 	public override void layerEnabled (bool enbaled)
 	{
 		Debug.Log("enabled = " + enabled);
-		// This tests the MonoBehaviour enabled flag, not the enbaled argument.
-		if (enabled)
+		if (enbaled)
 		{
 			if(gameObject.transform.localPosition.x < 500)
 			{

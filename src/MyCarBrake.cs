@@ -62,6 +62,7 @@ public class MyCarBrake : MonoBehaviour {
 	/// opposite the one the direction names.
 	/// </summary>
 	public void setRect(){
+		EasyTouch.RemoveReservedArea(brakeRect);
 		float dpi = MathTools.dpi;
 		texRect.height = brakeHeight*dpi;
 		texRect.width = textureScale * texRect.height;

@@ -70,6 +70,7 @@ public class MyCarGear : MonoBehaviour {
 	}
 	
 	public void setRect(){ 
+		EasyTouch.RemoveReservedArea(gearRect);
 		float dpi = MathTools.dpi;
 		texRect.height = gearHeight*dpi;
 		texRect.width = texRect.height * texScale;

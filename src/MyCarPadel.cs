@@ -92,6 +92,7 @@ public class MyCarPadel : MonoBehaviour {
 	}
 	
 	public void setRect () {
+		EasyTouch.RemoveReservedArea(padelRect);
 		float dpi = MathTools.dpi;
 
         if (MathTools.IsBigScreen())
@@ -220,10 +221,10 @@ public class MyCarPadel : MonoBehaviour {
 	}
 	/// <summary>
 	/// Releasing zeroes the throttle, but the handle keeps its position; LateUpdate then slides it
-	/// back.
+	/// back, the throttle following it.
 	/// </summary>
 	void On_TouchUp(Gesture gesture){
-		if(isActivated && gesture.fingerIndex == padelFingerIndex)
+		if(gesture.fingerIndex == padelFingerIndex)
 		{
 			padelFingerIndex = -1;
 			isDraged = false;
@@ -278,9 +279,9 @@ public class MyCarPadel : MonoBehaviour {
             float continuousScale = 0;
 
             continuousScale = (padelDragRect.y - startY) / (maxHeight - startY);
-            // While the handle slides back, the throttle stays at least 0.8 until the handle
+            // While the handle slides back, the throttle follows it, at most 0.8, until the handle
             // reaches startY, where the check above sets it to 0.
-            if (continuousScale < 0.8f)
+            if (continuousScale > 0.8f)
             {
                 continuousScale = 0.8f;
             }

@@ -5,10 +5,10 @@ public class MyCarWheel : MonoBehaviour
 	private bool isEnable = true;
 
 	/// <summary>
-	/// Disabling zeroes the angle and steer input at once, because LateUpdate stops running and
-	/// would otherwise leave the last steer value applied.
+	/// Disabling turns the model back and zeroes the angle and steer input at once, because
+	/// LateUpdate stops running and would otherwise leave the last steer value applied.
 	/// </summary>
-	public bool IsEnable { get { return isEnable; } set { isEnable = value; if (!value) { wheelAngle = 0; PlayerControlConfig.playerInput.SteerInput = 0; } } }
+	public bool IsEnable { get { return isEnable; } set { isEnable = value; if (!value) { if (SteerWheel) SteerWheel.Rotate(0, 0, -wheelAngle); wheelAngle = 0; PlayerControlConfig.playerInput.SteerInput = 0; } } }
 	public bool showDebugArea = true;
 	public bool isActivated = true;
 	public bool autoMaticRotary = true;
@@ -72,6 +72,7 @@ public class MyCarWheel : MonoBehaviour
 	/// </summary>
 	public void setRect()
 	{
+		EasyTouch.RemoveReservedArea(DragRect);
 		float pDpi = MathTools.dpi;
 		// The radius is in physical units; multiplying by dpi gives pixels, so a radius of 1 at
 		// 160 dpi gives a 320 pixel tall rect.
@@ -90,7 +91,7 @@ public class MyCarWheel : MonoBehaviour
 		}
 
 		// The y is measured from the bottom of the screen, because GUI coordinates run top-down.
-		wheelRect.y =Screen.height - pointy * pDpi - wheelRect.width/2;
+		wheelRect.y =Screen.height - pointy * pDpi - wheelRect.height/2;
 
 		// On big screens every size and offset is doubled, replacing the values computed above.
 		if (MathTools.IsBigScreen())
@@ -106,7 +107,7 @@ public class MyCarWheel : MonoBehaviour
 				wheelRect.x = Screen.width - pointx * pDpi * 2 - wheelRect.width / 2;
 			}
 			
-			wheelRect.y = Screen.height - pointy * pDpi * 2 - wheelRect.width / 2;
+			wheelRect.y = Screen.height - pointy * pDpi * 2 - wheelRect.height / 2;
 		}
 
 		// The drag area is 1.5 times the wheel and shares its centre, so a rect of 200 gives a 300
@@ -248,7 +249,7 @@ public class MyCarWheel : MonoBehaviour
 	void On_TouchUp(Gesture gesture)
 	{
 
-		if(isActivated && gesture.fingerIndex == wheelIndex)
+		if(gesture.fingerIndex == wheelIndex)
 		{
 			// Releasing the finger frees the wheel; LateUpdate then springs it back to zero.
 			wheelIndex = -1;//某些情况下需要重置

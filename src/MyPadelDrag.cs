@@ -134,7 +134,7 @@ public class MyPadelDrag : MonoBehaviour
         EasyTouch.On_TouchUp -= On_TouchUp;
         if (Application.isPlaying)
         {
-            EasyTouch.RemoveReservedArea(texRect);
+            EasyTouch.RemoveReservedArea(padelDragRect);
         }
 
     }
@@ -194,7 +194,7 @@ public class MyPadelDrag : MonoBehaviour
 
 	void On_TouchUp(Gesture gesture)
 	{
-		if(isActivated && gesture.fingerIndex == padelFingerIndex)
+		if(gesture.fingerIndex == padelFingerIndex)
 		{
 			padelFingerIndex = -1;//某些情况下需要重置
 			isDraged = false;
@@ -261,8 +261,8 @@ public class MyPadelDrag : MonoBehaviour
 					{
 						texAlpha = PlayerControlConfig.minAlpha;
 					}
-					EasyTouch.RemoveReservedArea(texRect);
-					EasyTouch.AddReservedArea(texRect);
+					EasyTouch.RemoveReservedArea(padelDragRect);
+					EasyTouch.AddReservedArea(padelDragRect);
 				}	
 			}
 			else
@@ -270,7 +270,7 @@ public class MyPadelDrag : MonoBehaviour
 				if(Application.isPlaying)
 				{
 					texAlpha = PlayerControlConfig.NotActivatedAlpha;
-					EasyTouch.RemoveReservedArea(texRect);
+					EasyTouch.RemoveReservedArea(padelDragRect);
 				}
 			}
 

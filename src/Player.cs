@@ -421,8 +421,8 @@ public class Player : MonoBehaviour
 		if (carMode == CarMode.Truck)
 		{
 			Destroy(PlayerCarMode.gameObject);
-			// The trailer model's GameObject is destroyed here; the leftover mode parent is not.
 			Destroy(_playerTrailerMode.gameObject);
+			Destroy(PlayerCarModeParent.gameObject);
 		}
 		else
 		{
@@ -600,6 +600,8 @@ public class Player : MonoBehaviour
 			
 			PlayerCar.gameObject.AddComponent<PlayerCarCollision>();
 			PlayerCarAxles = PlayerCar.GetComponent<Axles>();
+			if (skidmarks)
+				PlayerCar.GetComponent<CarDynamics>().skidmarks = skidmarks;
 		}
 		
 		if (PlayerTrailer)

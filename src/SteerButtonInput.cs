@@ -96,6 +96,8 @@ public class SteerButtonInput : MonoBehaviour
     /// </summary>
     public void SetRect()
     {
+        EasyTouch.RemoveReservedArea(DragLeftRect);
+        EasyTouch.RemoveReservedArea(DragRightRect);
         float dpi = MathTools.dpi;
         if (MathTools.IsBigScreen ()) {
             TextureLeftRect.height = height * dpi*2;

@@ -122,7 +122,7 @@ public class LevelPlayerTests
 		TestHost.Do("untouch 2", "wait 0.02");
 		Assert.Equal(0f, In.SteerInput);
 
-		// The lever: pulled down to full throttle; let go, it slides back (throttle held at 0.8) and rests at 0.
+		// The lever: pulled down to full throttle; let go, it slides back (throttle following it, at most 0.8) and rests at 0.
 		TestHost.Do("touch 0 1664 500", "wait 0.04");
 		Assert.InRange(In.ThrottleInput, 0.2f, 0.3f);
 		TestHost.Do("touch 0 1664 256", "wait 0.04");
@@ -131,6 +131,15 @@ public class LevelPlayerTests
 		Assert.Equal(0.8f, In.ThrottleInput, 3);
 		TestHost.Do("wait 0.5");
 		Assert.Equal(0f, In.ThrottleInput);
+		// Let go from low down, the throttle never goes up on the way back.
+		TestHost.Do("touch 0 1664 450", "wait 0.04");
+		float held = In.ThrottleInput;
+		TestHost.Do("untouch 0");
+		for (int i = 0; i < 5; i++)
+		{
+			TestHost.Do("wait 0.02");
+			Assert.InRange(In.ThrottleInput, 0f, held);
+		}
 
 		// The brake pedal: full after 0.2 s, the brake lights on; let go, both fade out.
 		Assert.False(brakeLights.activeSelf);
@@ -184,6 +193,31 @@ public class LevelPlayerTests
 	}
 
 	[Fact]
+	public void Controls_HeldThroughAPauseAndLetGoThere_AreFreeAfterIt_AndTheWheelModelTurnsBackWhenTheWheelIsSwitchedOff()
+	{
+		TestHost.Fresh();
+		GameSave.instance.controlMode = PlayerControlMode.WHEEL;
+		Enter("level1");
+		MyCarWheel wheel = TestHost.Get<MyCarWheel>("CarController(Clone)/MyCarWheel");
+		// A steering wheel model linked to the touch wheel, as its inspector field allows.
+		wheel.SteerWheel = new GameObject("SteerWheelModel").transform;
+		TestHost.Do("touch 0 1664 300", "touch 1 500 320", "wait 0.04", "touch 1 320 500", "wait 0.04");
+		Assert.True(In.ThrottleInput > 0.5f);
+		Assert.Equal(-90f / 540f, In.SteerInput, 3);
+		Assert.Equal(270f, wheel.SteerWheel.localEulerAngles.z, 1);
+
+		// Paused, the wheel is switched off for the buttons and both fingers lift; then the wheel again and continue.
+		TestHost.Do("click GameGUI/GameLayer/ButtonPause", "wait 1", "click GameGUI/PauseLayer/ButtonButtons", "wait 0.1");
+		Assert.Equal(0f, wheel.SteerWheel.localEulerAngles.z, 1);
+		TestHost.Do("untouch 0", "untouch 1", "wait 0.1", "click GameGUI/PauseLayer/ButtonWheel", "click GameGUI/PauseLayer/ButtonContinue", "wait 4");
+		Assert.Equal(GameStateManager.GameState.Playing, GameStateManager.instance.gameState);
+		Assert.Equal(0f, In.ThrottleInput);
+		Assert.False(wheel.isDraged);
+		Assert.Equal(0f, wheel.SteerWheel.localEulerAngles.z, 1);
+		NoExceptions();
+	}
+
+	[Fact]
 	public void Controls_KeysDriveAndBlockTouchWhileHeld()
 	{
 		TestHost.Fresh();
@@ -232,6 +266,11 @@ public class LevelPlayerTests
 		TestHost.Do("touch 0 900 700", "wait 0.02", "touch 0 1000 700", "wait 0.02");
 		Assert.Equal(ViewState.FREE, cam.ViewState);
 		float x = cam.rotationX;
+		TestHost.Do("touch 0 1100 700", "wait 0.02", "untouch 0", "wait 0.02");
+		Assert.Equal(x + 30f, cam.rotationX, 2);
+		// A finger let go of the lever meanwhile leaves the swipe to the finger that began it.
+		TestHost.Do("touch 0 900 700", "wait 0.02", "touch 0 1000 700", "touch 1 1664 500", "wait 0.02", "untouch 1", "wait 0.02");
+		x = cam.rotationX;
 		TestHost.Do("touch 0 1100 700", "wait 0.02", "untouch 0", "wait 0.02");
 		Assert.Equal(x + 30f, cam.rotationX, 2);
 

@@ -197,6 +197,44 @@ public class LevelScreensTests
 	}
 
 	[Fact]
+	public void RewindBehindAStarsTimeBringsItBack_ResumeRightAfterADragGoesOnFromTheShownFrame_AndTheStarFadesAgain()
+	{
+		TestHost.Fresh();
+		Load(GameMode.Normal, 0);
+		Drive("15.6");
+		UISprite star3 = TestHost.Get<UISprite>(Gui + "GameLayer/CountDown/Star3");
+		Assert.Equal(0f, star3.alpha);
+		TestHost.Do("collide PlayerCar(Clone) Wall", "wait 0.5");
+		XQPlugins.PayManager.instance.callback_payScuccess(0);
+		TestHost.Do("wait 0.5");
+		Assert.True(Shown("GameRePlayLayer"));
+
+		// Dragged back to half (7.75 s): the third star fades in again.
+		TestHost.Do("press GameGUI/GameRePlayLayer/Slider/Thumb", "slide GameGUI/GameRePlayLayer/Slider 0.5", "release GameGUI/GameRePlayLayer/Slider/Thumb", "wait 1");
+		Assert.Equal(1f, star3.alpha);
+		GameLayerCountDown countDown = GameLayer.instance.m_GameLayerCountDown;
+		int shown = countDown.Time;
+
+		// Dragged on and resumed at once: play goes on from the frame shown, the replay no longer moves it.
+		TestHost.Do("press GameGUI/GameRePlayLayer/Slider/Thumb", "slide GameGUI/GameRePlayLayer/Slider 0.3", "release GameGUI/GameRePlayLayer/Slider/Thumb");
+		TestHost.Do("click " + Gui + "GameRePlayLayer/ButtonResume");
+		Assert.Equal(GameState.Playing, State);
+		int last = shown;
+		for (int i = 0; i < 25; i++)
+		{
+			TestHost.Do("wait 0.02");
+			Assert.InRange(countDown.Time, last, last + 3);
+			last = countDown.Time;
+		}
+
+		// Past 15 s again, the star fades out again; no pop-up is left, so neither is the shade behind them.
+		TestHost.Do("wait 9");
+		Assert.Equal(0f, star3.alpha);
+		Assert.Equal(0f, GameUIManager.instance.m_TextureShade.alpha);
+		Assert.Empty(Engine.Exceptions);
+	}
+
+	[Fact]
 	public void PauseStopsPlaySwitchesTheSettingsShowsHelpAndLevelsAndCountsBackIn()
 	{
 		TestHost.Fresh();
@@ -240,6 +278,14 @@ public class LevelScreensTests
 		Assert.True(Shown("GameUnLockLayer"));
 		Assert.Contains("playADOfUnLock 1", Click("GameUnLockLayer/ButtonFree"));
 		Click("GameUnLockLayer/ButtonClose");
+		// Next page, dragged back to the first (the drag ends in a spring), then Next again: the back arrow is shown.
+		Click("GameLevelLayer/ButtonNext");
+		SpringPanel.Begin(TestHost.Find(Gui + "GameLevelLayer/ScrollView"), Vector3.zero, 13f);
+		TestHost.Do("wait 1");
+		Assert.False(Active("GameLevelLayer/ButtonPre"));
+		Click("GameLevelLayer/ButtonNext");
+		Assert.True(Active("GameLevelLayer/ButtonPre"));
+		Assert.Equal(Color.white, TestHost.Get<UIButton>(Gui + "GameLevelLayer/ButtonPre").defaultColor);
 		Click("GameLevelLayer/ButtonClose");
 		Assert.True(Shown("PauseLayer"));
 
