@@ -43,7 +43,8 @@ public class GameLayerCountDown : MonoBehaviour
 			// from restarting every tick; a star faded back in by a rewind may fade out again.
 			if (num <= i)
 			{
-				if (this.m_SpriteStars[i].GetComponent<TweenAlpha>() == null || this.m_SpriteStars[i].GetComponent<TweenAlpha>().to == 1f)
+				TweenAlpha tween = this.m_SpriteStars[i].GetComponent<TweenAlpha>();
+				if (tween == null || tween.to == 1f)
 				{
 					TweenAlpha.Begin(this.m_SpriteStars[i].gameObject, 0.5f, 0f);
 				}

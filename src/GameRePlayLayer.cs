@@ -167,7 +167,7 @@ public class GameRePlayLayer : GamePopUpBase
 		Player.Instance().EndReplay();
 		
 		GameUIManager.instance.ArrayList.Clear();
-		TweenAlpha.Begin(GameUIManager.instance.m_TextureShade.gameObject, 0.3f, 0f);
+		GameUIManager.instance.setShadeEnable(false);
 		moveLayerToBottom();
 
 		GameStateManager.instance.gameState = GameStateManager.GameState.Playing;

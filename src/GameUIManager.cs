@@ -91,7 +91,7 @@ public class GameUIManager : MonoBehaviour {
 		GameRePlayLayer.instance.transform.localPosition = new Vector3(0, -getDisplayPixel().y, 0);
 	}
 
-	void setShadeEnable(bool enabled)
+	public void setShadeEnable(bool enabled)
 	{
 		// Skipping when already at the target alpha avoids restarting a tween; the fade-in waits
 		// 0.3 s for the sliding layer.
