@@ -9,21 +9,21 @@ public class CarLightManager : MonoBehaviour {
 	public GameObject brakeLights;
 	public GameObject rearLights;
 	
-	private bool isOPenFrontLight = true;
-	public bool IsOPenFrontLight {
+	private bool isOpenFrontLight = true;
+	public bool IsOpenFrontLight {
 		get {
-			return isOPenFrontLight;
+			return isOpenFrontLight;
 		}
 		set {
-			isOPenFrontLight = value;
+			isOpenFrontLight = value;
 		}
 	}
 	
 	// Use this for initialization
 	void Start () {
 		
-		isOPenFrontLight = GameConfig.NNight;
-		if(isOPenFrontLight){
+		isOpenFrontLight = GameConfig.NNight;
+		if(isOpenFrontLight){
 			SetObjectActived(frontLights, true);
 		}else{
 			SetObjectActived(frontLights, false);
@@ -35,10 +35,10 @@ public class CarLightManager : MonoBehaviour {
 	void Update () {
 
 		// Front lights change only when night mode flips, not every frame.
-		if(isOPenFrontLight != GameConfig.NNight)
+		if(isOpenFrontLight != GameConfig.NNight)
 		{
-			isOPenFrontLight = GameConfig.NNight;
-			if(isOPenFrontLight)
+			isOpenFrontLight = GameConfig.NNight;
+			if(isOpenFrontLight)
 			{
 				SetObjectActived(frontLights, true);
 			}

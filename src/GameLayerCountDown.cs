@@ -15,7 +15,7 @@ public class GameLayerCountDown : MonoBehaviour
 		{
 			this.m_Time = value;
 			this.updateLabel();
-			this.updateStarts();
+			this.updateStars();
 		}
 	}
 
@@ -23,7 +23,7 @@ public class GameLayerCountDown : MonoBehaviour
 	{
 		this.m_Time = 0;
 		this.updateLabel();
-		this.updateStarts();
+		this.updateStars();
 		// Runs every 0.01 seconds, but the timer only counts up while the game state is Playing.
 		// One tick is therefore 10 ms, as with the 100 factor on TIMES.
 		base.InvokeRepeating("updateTime", 0f, 0.01f);
@@ -34,7 +34,7 @@ public class GameLayerCountDown : MonoBehaviour
 		this.m_LabelCountDown.text = GameTools.timeToString(this.m_Time);
 	}
 
-	public void updateStarts()
+	public void updateStars()
 	{
 		int num = GameTools.getStarNumber(GameConfig.GameMode, GameConfig.CarMode, GameConfig.Level, this.m_Time);
 		for (int i = 0; i < this.m_SpriteStars.Length; i++)
@@ -64,7 +64,7 @@ public class GameLayerCountDown : MonoBehaviour
 		}
 		this.m_Time++;
 		this.updateLabel();
-		this.updateStarts();
+		this.updateStars();
 	}
 
 	public UILabel m_LabelCountDown;

@@ -103,7 +103,7 @@ public class GameRePlayLayer : GamePopUpBase
 			for(int i = stepMax; i >= 1; --i)
 			{
 				m_CurFrame--;
-				Player.Instance().LoadReplayInformation( Player.Instance().lostFrameInfo() );
+				Player.Instance().LoadReplayInformation( Player.Instance().previousFrameInfo() );
 			}
 		}
 		else if(m_CurFrame < m_TargetFrame)

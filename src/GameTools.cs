@@ -20,7 +20,7 @@ public class GameTools
 		Application.LoadLevel("LoadingScene");
 	}
 
-	public static void setScollViewEnble(GameObject parentObj, bool enable)
+	public static void setScrollViewEnable(GameObject parentObj, bool enable)
 	{
 		UIDragScrollView[] dragScrollView = parentObj.GetComponentsInChildren<UIDragScrollView>();
 		for(int index=0; index<dragScrollView.Length; index++)

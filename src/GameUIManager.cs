@@ -162,7 +162,7 @@ public class GameUIManager : MonoBehaviour {
 		GameConfig.GameSoundOpen = false;
 	}
 
-	public static void callback_ReadyFoPlay()
+	public static void callback_ReadyForPlay()
 	{
 		if(instance == null)return;
 

@@ -251,10 +251,10 @@ public class LevelLayer : MainLayerBase
 		}
 	}
 
-	public override void layerEnabled (bool enbaled)
+	public override void layerEnabled (bool enable)
 	{
 		Debug.Log("enabled = " + enabled);
-		if (enbaled)
+		if (enable)
 		{
 			if(gameObject.transform.localPosition.x < 500)
 			{

@@ -120,7 +120,7 @@ public class MainLayer : MainLayerBase
 	{        
 	}
 	
-	public override void layerEnabled (bool enbaled) 
+	public override void layerEnabled (bool enable) 
 	{
 	}
 	

@@ -14,7 +14,7 @@ public abstract class MainLayerBase : MonoBehaviour
 		set {isEnabled = value;}
 	}
 
-	public abstract void layerEnabled(bool enbaled); 
+	public abstract void layerEnabled(bool enable); 
 	
 	public abstract void initLayer();
 

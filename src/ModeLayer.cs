@@ -39,7 +39,7 @@ public class ModeLayer : MainLayerBase
 		updateItems();
 	}
 
-	public override void layerEnabled(bool enbaled)
+	public override void layerEnabled(bool enable)
 	{
 	}
 }

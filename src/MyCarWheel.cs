@@ -194,7 +194,7 @@ public class MyCarWheel : MonoBehaviour
 						alpha = PlayerControlConfig.maxAlpha;
 					}
 					angle = getAngleByPt(prevPosition,gesture.position);
-					temp = judgeConterClockWise(wheelPivotPoint,prevPosition,gesture.position);
+					temp = judgeCounterClockWise(wheelPivotPoint,prevPosition,gesture.position);
 					if(SteerWheel)
 					{
 						// The transform is first rotated back by the old angle and then by the new
@@ -415,7 +415,7 @@ public class MyCarWheel : MonoBehaviour
 	/// Sign of the cross product of p2 to p3 against p2 to p1 gives the turn direction; a zero
 	/// result counts as counter-clockwise.
 	/// </summary>
-	bool judgeConterClockWise(Vector2 p1,Vector2 p2,Vector2 p3)
+	bool judgeCounterClockWise(Vector2 p1,Vector2 p2,Vector2 p3)
 	{
 		// Only p1, the GUI-space pivot, needs its y flipped; the other two are touch positions.
 		p1.y = Screen.height - p1.y;

@@ -14,7 +14,7 @@ public class PathDoorChange : MonoBehaviour {
     public float offsetShiftY=0.1f;//每秒偏移量
 
     public static Color enableColor = new Color(0, 1.0f, 0.16f, 1);
-    public static Color disenableColor = new Color(0.89f, 0.286f, 0, 1);
+    public static Color disableColor = new Color(0.89f, 0.286f, 0, 1);
     
 	// Update is called once per frame
 	void Update () {

@@ -104,7 +104,7 @@ public class PathManager : MonoBehaviour
         {
             for (int i = 0; i < _pathPointStates.Length; i++)
             {
-                ReplacePathPint(pathPoints[i], _pathPointStates[i]);
+                ReplacePathPoint(pathPoints[i], _pathPointStates[i]);
             }
         }
         else
@@ -115,7 +115,7 @@ public class PathManager : MonoBehaviour
     /// <summary>
     /// Re-enables the gate component for visible states; Hidden leaves it as it is.
     /// </summary>
-    public void ReplacePathPint(PathPoint pathPoint, PathPointState state)
+    public void ReplacePathPoint(PathPoint pathPoint, PathPointState state)
     {
         switch (state)
         {

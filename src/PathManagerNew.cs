@@ -40,7 +40,7 @@ public class PathManagerNew : MonoBehaviour
         {
             for (int i = 0; i < _pathPointStates.Length; i++)
             {
-                ReplacePathPint(pathPoints[i], _pathPointStates[i]);
+                ReplacePathPoint(pathPoints[i], _pathPointStates[i]);
             }
         }
         else
@@ -48,7 +48,7 @@ public class PathManagerNew : MonoBehaviour
             Debug.LogError("_pathPointStates.Length != pathPoints.Length");
         }
     }
-    public void ReplacePathPint(PathPointNew pathPoint, PathPointState state)
+    public void ReplacePathPoint(PathPointNew pathPoint, PathPointState state)
     {
         switch (state)
         {

@@ -59,8 +59,8 @@ public class PathPoint : MonoBehaviour
                 {
                     // Both colour and emission are set so the gate glows orange while it waits its
                     // turn.
-                    _materials[i].GetComponent<Renderer>().materials[0].SetColor("_Color", PathDoorChange.disenableColor);
-                    _materials[i].GetComponent<Renderer>().materials[0].SetColor("_Emission", PathDoorChange.disenableColor);
+                    _materials[i].GetComponent<Renderer>().materials[0].SetColor("_Color", PathDoorChange.disableColor);
+                    _materials[i].GetComponent<Renderer>().materials[0].SetColor("_Emission", PathDoorChange.disableColor);
                     _materials[i].GetComponent<Renderer>().enabled = true;
                 }
                 break;

@@ -97,7 +97,7 @@ public class PauseLayer : GamePopUpBase {
         void Start()
         {
                 updateSound();
-                updateLefrOrRight();
+                updateLeftOrRight();
                 updateControlMode();
                 updateQuality();
         }
@@ -244,10 +244,10 @@ public class PauseLayer : GamePopUpBase {
                         PlayerControlConfig.playerControlDirection = PlayerControlDirection.RIGHT;
                 }
                 
-                updateLefrOrRight();
+                updateLeftOrRight();
         }
         
-        private void updateLefrOrRight()
+        private void updateLeftOrRight()
         {
                 m_ButtonLeft.isOn = (GameSave.instance.controlDirection == PlayerControlDirection.LEFT);
                 m_ButtonRight.isOn = (GameSave.instance.controlDirection == PlayerControlDirection.RIGHT);

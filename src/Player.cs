@@ -178,7 +178,7 @@ public class Player : MonoBehaviour
 		{
 			// One replay frame is recorded for each physics step, but only while the state is
 			// Play.
-			SaveCurrentFrameReplayInfomation();
+			SaveCurrentFrameReplayInformation();
 		}
 	}
 
@@ -239,7 +239,7 @@ public class Player : MonoBehaviour
 		controlManager.SetControlsActivated(false);
 	}
 	
-	public void SaveCurrentFrameReplayInfomation()
+	public void SaveCurrentFrameReplayInformation()
 	{
 		Vector3 playerCarPosition = PlayerCar.position;
 		Quaternion playerCarRotation = PlayerCar.rotation;
@@ -800,9 +800,9 @@ public class Player : MonoBehaviour
 		return _replay.CurrentTotalFrame() - 1;
 	}
 	
-	public ReplayInformation lostFrameInfo()
+	public ReplayInformation previousFrameInfo()
 	{
-		return _replay.LostFrame();
+		return _replay.PreviousFrame();
 	}
 	
 	public ReplayInformation nextFrameInfo()

@@ -67,7 +67,7 @@ public class Replay
 	/// <summary>
 	/// One frame back, stopping at the first.
 	/// </summary>
-	public ReplayInformation LostFrame()
+	public ReplayInformation PreviousFrame()
 	{
 		if (m_Cursor > 0)
 			m_Cursor--;

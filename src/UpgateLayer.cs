@@ -46,7 +46,7 @@ public class UpgateLayer : MainLayerBase
 		}
 	}
 
-	public override void layerEnabled(bool enbaled)
+	public override void layerEnabled(bool enable)
 	{
 	}
 }

@@ -82,7 +82,7 @@ public class WalkPath : MonoBehaviour
 	//打开摄像机跟随脚本
 		m_camera.GetComponent<FollowCamera>().enabled=true;
      	ShowUI();
-		GameUIManager.callback_ReadyFoPlay();
+		GameUIManager.callback_ReadyForPlay();
           	//获取角度
           	Player.Instance().LoadCameraRotation();
     		gameObject.SetActive(false);

@@ -64,9 +64,9 @@ public class LevelCourseTests
 		// The door gates of an even level: green, then orange ones; the same order rule.
 		Play(2);
 		Assert.Equal(PathDoorChange.enableColor, DoorColor("Door1"));
-		Assert.Equal(PathDoorChange.disenableColor, DoorColor("Door2"));
+		Assert.Equal(PathDoorChange.disableColor, DoorColor("Door2"));
 		Run("trigger " + Car + " PathManager/Door3\ntrigger " + Car + " PathManager/Door1\ntrigger " + Car + " PathManager/Door3");
-		Assert.Equal(new[] { Color.clear, PathDoorChange.enableColor, PathDoorChange.disenableColor }, new[] { DoorColor("Door1"), DoorColor("Door2"), DoorColor("Door3") });
+		Assert.Equal(new[] { Color.clear, PathDoorChange.enableColor, PathDoorChange.disableColor }, new[] { DoorColor("Door1"), DoorColor("Door2"), DoorColor("Door3") });
 		Assert.False(GameConfig.IsPathOver);
 		Run("trigger " + Car + " PathManager/Door2\ntrigger " + Car + " PathManager/Door3\nwait 0.1");
 		Assert.True(GameConfig.IsPathOver);

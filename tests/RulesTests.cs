@@ -185,15 +185,15 @@ public class RulesTests
 	{
 		Replay r = new Replay();
 		Assert.Null(r.GetTheLastFrameInformation());
-		Assert.Null(r.LostFrame());
+		Assert.Null(r.PreviousFrame());
 		for (int i = 1; i <= 3; i++)
 			r.AddReplayInformation(Frame(i));
 		Assert.Equal(3, r.CurrentTotalFrame());
 		Assert.Equal(3, r.GetTheLastFrameInformation().gameTime);
 		Assert.Equal(3, r.NextFrame().gameTime);
-		Assert.Equal(2, r.LostFrame().gameTime);
-		Assert.Equal(1, r.LostFrame().gameTime);
-		Assert.Equal(1, r.LostFrame().gameTime);
+		Assert.Equal(2, r.PreviousFrame().gameTime);
+		Assert.Equal(1, r.PreviousFrame().gameTime);
+		Assert.Equal(1, r.PreviousFrame().gameTime);
 		Assert.Equal(2, r.NextFrame().gameTime);
 		Assert.Equal(3, r.GetTheLastFrameInformation().gameTime);
 	}
@@ -205,14 +205,14 @@ public class RulesTests
 		for (int i = 1; i <= 5; i++)
 			r.AddReplayInformation(Frame(i));
 		r.StartReplay();
-		r.LostFrame();
-		r.LostFrame();
+		r.PreviousFrame();
+		r.PreviousFrame();
 		r.EndReplay();
 		Assert.Equal(3, r.CurrentTotalFrame());
 		r.AddReplayInformation(Frame(6));
 		Assert.Equal(4, r.CurrentTotalFrame());
 		Assert.Equal(6, r.GetTheLastFrameInformation().gameTime);
-		Assert.Equal(3, r.LostFrame().gameTime);
+		Assert.Equal(3, r.PreviousFrame().gameTime);
 
 		// Ending a replay that was not rewound keeps every frame.
 		r.StartReplay();
