@@ -33,7 +33,7 @@ public class GameHelpLayer : GamePopUpBase
 		{
 			// Pages are 1320 units wide, and the spring target x is minus 1320 times the page. For
 			// example, a target of -2640 is page 2.
-			this.m_PageIndex = -(int)this.m_SpringPanel.target.x / 1320;
+			this.m_PageIndex = -(int)this.m_SpringPanel.target.x / m_PageWidth;
 			if (this.m_PageIndex == 0)
 			{
 				if (this.m_ButtonPre.gameObject.activeSelf)
@@ -73,7 +73,7 @@ public class GameHelpLayer : GamePopUpBase
 		}
 		// The page is reset to 0 and the spring is forced to target it, so the help screen always
 		// reopens on the first page.
-		springPanel.target = new Vector3((float)(-1320 * this.m_PageIndex), 0f, 0f);
+		springPanel.target = new Vector3(-m_PageWidth * this.m_PageIndex, 0f, 0f);
 		springPanel.enabled = true;
 	}
 
@@ -115,7 +115,7 @@ public class GameHelpLayer : GamePopUpBase
 		}
 		if (this.m_SpringPanel != null)
 		{
-			this.m_SpringPanel.target = new Vector3((float)(-1320 * this.m_PageIndex), 0f, 0f);
+			this.m_SpringPanel.target = new Vector3(-m_PageWidth * this.m_PageIndex, 0f, 0f);
 			this.m_SpringPanel.enabled = true;
 		}
 	}

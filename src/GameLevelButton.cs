@@ -24,7 +24,7 @@ public class GameLevelButton : MonoBehaviour {
         {
                 m_Index = level;
                 
-                m_SpriteNum.spriteName = (m_Index + 1).ToString() + "";
+                m_SpriteNum.spriteName = (m_Index + 1).ToString();
                 
                 updateLevelButton();
         }

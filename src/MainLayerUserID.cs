@@ -27,7 +27,7 @@ public class MainLayerUserID : MonoBehaviour
 		else 
 		{
 			this.gameObject.SetActive(true);
-			_LabelUserID.text = string.Empty + user_id;
+			_LabelUserID.text = user_id;
 			_LabelUserID.enabled = true;
 		}
 	}

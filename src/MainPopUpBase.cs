@@ -19,7 +19,7 @@ public abstract class MainPopUpBase : MonoBehaviour
         {
             // Alpha starts just under 1 so the tween to 1 has a change to run.
             this.gameObject.GetComponent<UIPanel>().alpha = 0.99f;
-            TweenAlpha ta = TweenAlpha.Begin(this.gameObject, TIME, 1);
+            TweenAlpha.Begin(this.gameObject, TIME, 1);
         }
     }
 
