@@ -155,8 +155,8 @@ public class SteerButtonInput : MonoBehaviour
         LeftCenterPoint.x = TextureLeftRect.x + TextureLeftRect.width * 0.5f;
         LeftCenterPoint.y = TextureLeftRect.y + TextureLeftRect.height * 0.5f;
 
-        // Both base sizes come from the right rect, which equals the left one, since 500 copies
-        // it.
+        // Both base sizes come from the right rect, which equals the left one, since it copies
+        // the left rect's size above.
         leftTempWidth = TextureRightRect.width;
         leftTempHeight = TextureRightRect.height;
 

@@ -1,4 +1,4 @@
-// Issues 4 and 5: the level's screens (finish, crash, rewind replay, pause) through the host's commands and the
+// The level's screens (finish, crash, rewind replay, pause) through the host's commands and the
 // game's own code, in the whole level scene (course, player and GUI).
 using EngineHost;
 using UnityEngine;

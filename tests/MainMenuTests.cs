@@ -1,4 +1,4 @@
-// The main menu's jobs (issue 3), each through MainScene as the host builds it and the game's own code.
+// The main menu's jobs, each through MainScene as the host builds it and the game's own code.
 using EngineHost;
 using UnityEngine;
 using XQPlugins;

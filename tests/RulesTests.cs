@@ -1,4 +1,4 @@
-// Issue 2: the rules that need no scene (save, stars and score, replay cursor, input, scene names, payment callback),
+// The rules that need no scene (save, stars and score, replay cursor, input, scene names, payment callback),
 // through the game's own code.
 using EngineHost;
 using UnityEngine;
