@@ -11,13 +11,13 @@ public class CameraFade : MonoBehaviour
 
 	void Start ()
 	{
-		float m_walkTime=GetComponent<WalkPath>().m_walkTime;
+		float walkTime=GetComponent<WalkPath>().m_walkTime;
 		iTween.CameraFadeAdd(cameraTexture,200);
 		m_flare = GameObject.Find("ProFlareSetup(Clone)");
 		m_cameraFade = GameObject.Find("iTween Camera Fade");
 		// Starts the fade m_fadeInTime before the camera walk ends; with defaults 4 - 1 = 3
 		// seconds.
-		Invoke("FadeIn",m_walkTime-m_fadeInTime);
+		Invoke("FadeIn",walkTime-m_fadeInTime);
 	}
 
 	public void FadeIn(){

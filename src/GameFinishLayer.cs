@@ -38,7 +38,7 @@ public class GameFinishLayer : GamePopUpBase
 
 	private void OnNext(GameObject obj)
 	{
-		int num = GameConfig.Level;
+		int nextLevel = GameConfig.Level;
 		CarMode carMode = GameConfig.CarMode;
 		// Level 9 is the last index handled here: the next step wraps to level 0 of the next car
 		// mode, cycling SmallCar, Limousine, Truck and back to SmallCar.
@@ -56,22 +56,22 @@ public class GameFinishLayer : GamePopUpBase
 			{
 				carMode = CarMode.SmallCar;
 			}
-			num = 0;
+			nextLevel = 0;
 		}
 		else
 		{
-			num++;
+			nextLevel++;
 		}
 		// The target level is checked before GameConfig is changed, so a locked level opens the
 		// unlock popup and leaves the current mode and level as they were.
-		if (GameSave.instance.getLevelData(GameConfig.GameMode, carMode, num).nLevelState == GameSave.LevelState.Lock)
+		if (GameSave.instance.getLevelData(GameConfig.GameMode, carMode, nextLevel).nLevelState == GameSave.LevelState.Lock)
 		{
 			GameUIManager.instance.pushLayer(GameUnLockLayer.instance);
 		}
 		else
 		{
 			GameConfig.CarMode = carMode;
-			GameConfig.Level = num;
+			GameConfig.Level = nextLevel;
 			GameTools.LoadLevel(SceneName.LevelName(GameConfig.CarMode, GameConfig.Level));
 		}
 	}

@@ -36,12 +36,12 @@ public class GameLayerCountDown : MonoBehaviour
 
 	public void updateStars()
 	{
-		int num = GameTools.getStarNumber(GameConfig.GameMode, GameConfig.CarMode, GameConfig.Level, this.m_Time);
+		int starCount = GameTools.getStarNumber(GameConfig.GameMode, GameConfig.CarMode, GameConfig.Level, this.m_Time);
 		for (int i = 0; i < this.m_SpriteStars.Length; i++)
 		{
 			// Stars at or past the earned count fade out once. The TweenAlpha check stops the fade
 			// from restarting every tick; a star faded back in by a rewind may fade out again.
-			if (num <= i)
+			if (starCount <= i)
 			{
 				TweenAlpha tween = this.m_SpriteStars[i].GetComponent<TweenAlpha>();
 				if (tween == null || tween.to == 1f)

@@ -23,21 +23,21 @@ public class GameLayerMirror : MonoBehaviour
 		this.m_ButtonRightMirror.gameObject.SetActive(false);
 		// Uses the first camera under the root, whichever way the screen is turned, with the
 		// longer side taken as width.
-		Camera componentInChildren = base.transform.root.GetComponentInChildren<Camera>();
-		Vector2 one = Vector2.one;
-		if (componentInChildren.pixelWidth > componentInChildren.pixelHeight)
+		Camera camera = base.transform.root.GetComponentInChildren<Camera>();
+		Vector2 screenSize = Vector2.one;
+		if (camera.pixelWidth > camera.pixelHeight)
 		{
-			one.x = (float)componentInChildren.pixelWidth;
-			one.y = (float)componentInChildren.pixelHeight;
+			screenSize.x = camera.pixelWidth;
+			screenSize.y = camera.pixelHeight;
 		}
 		else
 		{
-			one.x = (float)componentInChildren.pixelHeight;
-			one.y = (float)componentInChildren.pixelWidth;
+			screenSize.x = camera.pixelHeight;
+			screenSize.y = camera.pixelWidth;
 		}
 		// The UI height is kept at 1080 and the width follows the screen aspect. For example, a
 		// 2340 by 1080 screen gives a width of 2340, and 1280 by 720 gives 1920.
-		this.m_ScreenPixel.x = this.m_ScreenPixel.y / one.y * one.x;
+		this.m_ScreenPixel.x = this.m_ScreenPixel.y / screenSize.y * screenSize.x;
 		Debug.Log("m_ScreenPixel.x = " + this.m_ScreenPixel.x);
 		Debug.Log("m_ScreenPixel.y = " + this.m_ScreenPixel.y);
 	}
@@ -135,7 +135,7 @@ public class GameLayerMirror : MonoBehaviour
 			this.m_ButtonLeftMirror.transform.localPosition = new Vector3((rect.x + rect.width * 0.5f - 0.5f) * this.m_ScreenPixel.x, (rect.y + rect.height * 0.5f - 0.5f) * this.m_ScreenPixel.y, 0f);
 			// The collider size follows the sprite, which is 10 units larger than the mirror rect,
 			// so the clickable area covers the mirror with a small margin.
-			this.m_ColliderLeft.size = new Vector3((float)this.m_SpriteLeft.width, (float)this.m_SpriteLeft.height, this.m_ColliderLeft.size.z);
+			this.m_ColliderLeft.size = new Vector3(this.m_SpriteLeft.width, this.m_SpriteLeft.height, this.m_ColliderLeft.size.z);
 		}
 	}
 
@@ -155,7 +155,7 @@ public class GameLayerMirror : MonoBehaviour
 			this.m_SpriteRight.width = (int)(rect.width * this.m_ScreenPixel.x) + this.mirrorOffset;
 			this.m_SpriteRight.height = (int)(rect.height * this.m_ScreenPixel.y) + this.mirrorOffset;
 			this.m_ButtonRightMirror.transform.localPosition = new Vector3((rect.x + rect.width * 0.5f - 0.5f) * this.m_ScreenPixel.x, (rect.y + rect.height * 0.5f - 0.5f) * this.m_ScreenPixel.y, 0f);
-			this.m_ColliderRight.size = new Vector3((float)this.m_SpriteRight.width, (float)this.m_SpriteRight.height, this.m_ColliderRight.size.z);
+			this.m_ColliderRight.size = new Vector3(this.m_SpriteRight.width, this.m_SpriteRight.height, this.m_ColliderRight.size.z);
 		}
 	}
 

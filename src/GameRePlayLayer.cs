@@ -14,8 +14,7 @@ public class GameRePlayLayer : GamePopUpBase
 	public UISprite m_SliderFull;
 
 	/// <summary>
-	/// Pixel width of the fill sprite at 100%; the clamp in updateFrame repeats it as the literal
-	/// 480.
+	/// Pixel width of the fill sprite at 100%, where updateFrame clamps the fill.
 	/// </summary>
 	const float SLIDERFULL = 480f;
 
@@ -123,10 +122,10 @@ public class GameRePlayLayer : GamePopUpBase
 		}
 
 		// Fill width scales with progress, e.g. frame 50 of 200 gives 120 pixels.
-		int slider = (int)((float)m_CurFrame/(float)m_CountFrame*SLIDERFULL);
-		slider = Mathf.Max(0, slider);
-		slider = Mathf.Min(480, slider);
-		m_SliderFull.width = slider;
+		int fillWidth = (int)((float)m_CurFrame/(float)m_CountFrame*SLIDERFULL);
+		fillWidth = Mathf.Max(0, fillWidth);
+		fillWidth = Mathf.Min((int)SLIDERFULL, fillWidth);
+		m_SliderFull.width = fillWidth;
 	}
 
 	public void OnPre(GameObject obj, bool pressed)

@@ -136,7 +136,7 @@ public class GameTools
 	public static int getStarNumber(GameMode gamemode, CarMode carmode, int level, int time)
 	{
 		// TIMES is scaled by 100 to match times in hundredths of a second.
-		float laber = GameLayerCountDown.TIMES [(int)carmode, level] * 100;
+		float baseTime = GameLayerCountDown.TIMES [(int)carmode, level] * 100;
 		int star = 3;
 
 		switch (gamemode) 
@@ -145,9 +145,9 @@ public class GameTools
 			{
 				// Thresholds loosen by mode: Normal 1x/2x, Kids 1.25x/2.5x, Fun 2x/4x, Baby 3x/6x
 				// the reference time.
-				if (time <= 1f * laber) {
+				if (time <= 1f * baseTime) {
 					star = 3;
-				} else if (time <= 2f * laber) {
+				} else if (time <= 2f * baseTime) {
 					star = 2;
 				} else {
 					star =1;
@@ -157,9 +157,9 @@ public class GameTools
 			}
 			case GameMode.Kids:
 			{
-				if (time <= 1.25f * laber) {
+				if (time <= 1.25f * baseTime) {
 					star = 3;
-				} else if (time <= 2.5f * laber) {
+				} else if (time <= 2.5f * baseTime) {
 					star = 2;
 				} else {
 					star =1;
@@ -169,9 +169,9 @@ public class GameTools
 			}
 			case GameMode.Fun:
 			{
-				if (time <= 2f * laber) {
+				if (time <= 2f * baseTime) {
 					star = 3;
-				} else if (time <= 4f * laber) {
+				} else if (time <= 4f * baseTime) {
 					star = 2;
 				} else {
 					star =1;
@@ -181,9 +181,9 @@ public class GameTools
 			}
 			case GameMode.Baby:
 			{
-				if (time <= 3f * laber) {
+				if (time <= 3f * baseTime) {
 					star = 3;
-				} else if (time <= 6f * laber) {
+				} else if (time <= 6f * baseTime) {
 					star = 2;
 				} else {
 					star =1;
@@ -204,29 +204,29 @@ public class GameTools
 
 	public static int getScoreByTime(GameMode gamemode, CarMode carmode, int level, int time)
 	{		
-		float laber= GameLayerCountDown.TIMES [(int)carmode, level]*100;
-		float laberOut = laber;
+		float baseTime= GameLayerCountDown.TIMES [(int)carmode, level]*100;
+		float targetTime = baseTime;
 
 		switch (gamemode) 
 		{
 			case GameMode.Normal:
 			{
-				laberOut = 1f * laber;
+				targetTime = 1f * baseTime;
 				break;
 			}
 			case GameMode.Kids:
 			{
-				laberOut = 1.25f * laber;
+				targetTime = 1.25f * baseTime;
 				break;
 			}
 			case GameMode.Fun:
 			{
-				laberOut = 2f * laber;
+				targetTime = 2f * baseTime;
 				break;
 			}
 			case GameMode.Baby:
 			{
-				laberOut = 3f * laber;
+				targetTime = 3f * baseTime;
 				break;
 			}
 		}
@@ -234,7 +234,7 @@ public class GameTools
 		// Reference time over time used, times 1000: finishing in exactly the reference time
 		// scores 1000, in half of it 2000. A time of 0 makes the float division infinite before
 		// the int cast.
-		return (int)(laberOut / time *1000);
+		return (int)(targetTime / time *1000);
 	}
 
 	public static string scoreToString(int score)

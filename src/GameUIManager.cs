@@ -147,8 +147,8 @@ public class GameUIManager : MonoBehaviour {
 			GamePopUpBase currentLayer = (GamePopUpBase)m_ArrayList[m_ArrayList.Count - 1];
 			currentLayer.moveLayerToRight();
 
-			GamePopUpBase previouLayer = (GamePopUpBase)m_ArrayList[m_ArrayList.Count - 2];
-			previouLayer.moveLayerToCenter();
+			GamePopUpBase previousLayer = (GamePopUpBase)m_ArrayList[m_ArrayList.Count - 2];
+			previousLayer.moveLayerToCenter();
 		}
 
 		m_ArrayList.RemoveAt(m_ArrayList.Count - 1);
@@ -296,7 +296,7 @@ public class GameUIManager : MonoBehaviour {
 
 		GameStateManager.instance.gameState = GameStateManager.GameState.LevelUp;
 
-		// The level is saved as passed with the countdown's remaining time, then the level list is
+		// The level is saved as passed with the timer's elapsed time, then the level list is
 		// redrawn.
 		GameSave.instance.setLevelPass(GameConfig.GameMode, GameConfig.CarMode, GameConfig.Level, GameLayer.instance.m_GameLayerCountDown.Time);
 		GameLevelLayer.instance.updateAllLevels();

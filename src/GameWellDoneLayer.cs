@@ -15,24 +15,24 @@ public class GameWellDoneLayer : MonoBehaviour
 		this.m_LabelYourTime.text = GameTools.timeToString(GameLayer.instance.m_GameLayerCountDown.Time);
 		// Target time is the table entry times 100 in timer ticks, scaled by mode. For example,
 		// TIMES 60 gives 6000, and Kids mode makes that 7500.
-		float num = (float)GameLayerCountDown.TIMES[(int)GameConfig.CarMode, GameConfig.Level] * 100f;
-		int num2 = (int)num;
+		float baseTime = GameLayerCountDown.TIMES[(int)GameConfig.CarMode, GameConfig.Level] * 100f;
+		int targetTime = (int)baseTime;
 		switch (GameConfig.GameMode)
 		{
 		case GameMode.Normal:
-			num2 = (int)(1f * num);
+			targetTime = (int)(1f * baseTime);
 			break;
 		case GameMode.Kids:
-			num2 = (int)(1.25f * num);
+			targetTime = (int)(1.25f * baseTime);
 			break;
 		case GameMode.Fun:
-			num2 = (int)(2f * num);
+			targetTime = (int)(2f * baseTime);
 			break;
 		case GameMode.Baby:
-			num2 = (int)(3f * num);
+			targetTime = (int)(3f * baseTime);
 			break;
 		}
-		this.m_LabelTargetTime.text = GameTools.timeToString(num2);
+		this.m_LabelTargetTime.text = GameTools.timeToString(targetTime);
 		this.m_LabelMission.text = string.Empty + (GameConfig.Level + 1);
 		GameSave.LevelData levelData = GameSave.instance.getLevelData(GameConfig.GameMode, GameConfig.CarMode, GameConfig.Level);
 		// Saved times under 400 ticks are shown as "---" instead of a time.
@@ -73,7 +73,7 @@ public class GameWellDoneLayer : MonoBehaviour
 		{
 			return;
 		}
-		this.m_SpriteStars[this.m_IndexStar].spriteName = "Finish_StarOn";
+		this.m_SpriteStars[this.m_IndexStar].spriteName = STARON;
 		TweenScale tweenScale = TweenScale.Begin(this.m_SpriteStars[this.m_IndexStar].gameObject, 0.2f, new Vector3(1.5f, 1.5f, 1.5f));
 		tweenScale.eventReceiver = base.gameObject;
 		tweenScale.callWhenFinished = "starZoomInFinish";

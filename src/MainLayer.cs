@@ -95,8 +95,8 @@ public class MainLayer : MainLayerBase
 		{
 			// Each car mode button needs a child named "Label Stars"; Find returns null without
 			// one.
-			Transform lable = m_ObjCarModes[i].transform.Find("Label Stars");
-			UILabel uilable = lable.GetComponent<UILabel> ();
+			Transform label = m_ObjCarModes[i].transform.Find("Label Stars");
+			UILabel uiLabel = label.GetComponent<UILabel> ();
 			int starNum = 0;
 			// Stars are summed over 4 game modes and 10 levels per mode; only passed levels count.
 			for(int j = 0; j < 4; j++)
@@ -111,7 +111,7 @@ public class MainLayer : MainLayerBase
 				}
 
 			}
-			uilable.text = "x"+starNum;
+			uiLabel.text = "x"+starNum;
 		}
 		updateGameRecommend ();
 	}

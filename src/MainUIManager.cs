@@ -17,10 +17,6 @@ public class MainUIManager : MonoBehaviour
 
 	//UI widget
 	public UITexture m_TextureShade;
-	/// <summary>
-	/// m_ArrayList is the navigation stack; its last entry is the screen shown, and MainLayer is
-	/// always at the bottom.
-	/// </summary>
 	public UITexture m_TextureShade_PopUp;	//only for popup window
 	public UIButton m_ButtonReturn;
 
@@ -29,6 +25,10 @@ public class MainUIManager : MonoBehaviour
 	public Vector3 m_ButtonReturnDisable;
 
 	//add layer one by one,  pop layer one by one
+	/// <summary>
+	/// m_ArrayList is the navigation stack; its last entry is the screen shown, and MainLayer is
+	/// always at the bottom.
+	/// </summary>
 	public ArrayList m_ArrayList = new ArrayList();
 
     private Vector2 getDisplayPixel()
@@ -44,7 +44,7 @@ public class MainUIManager : MonoBehaviour
 
     void Awake()
     {
-        //init clip the1 panel of root
+        //init clip the panel of root
         UIPanel uiPanel = transform.root.GetComponent<UIPanel>();
         uiPanel.clipping = UIDrawCall.Clipping.SoftClip;
         uiPanel.clipSoftness = new Vector2(1f, 1f);
@@ -117,7 +117,7 @@ public class MainUIManager : MonoBehaviour
         }
         else
         {
-            TweenAlpha alp = TweenAlpha.Begin(m_TextureShade.gameObject, 0.3f, 0);
+            TweenAlpha.Begin(m_TextureShade.gameObject, 0.3f, 0);
         }
     }
 
@@ -130,11 +130,11 @@ public class MainUIManager : MonoBehaviour
             return;
         if (enabled)
         {
-            TweenAlpha alp = TweenAlpha.Begin(m_TextureShade_PopUp.gameObject, 0.6f, 1f);
+            TweenAlpha.Begin(m_TextureShade_PopUp.gameObject, 0.6f, 1f);
         }
         else
         {
-            TweenAlpha alp = TweenAlpha.Begin(m_TextureShade_PopUp.gameObject, 0.3f, 0);
+            TweenAlpha.Begin(m_TextureShade_PopUp.gameObject, 0.3f, 0);
         }
     }
 
@@ -142,12 +142,12 @@ public class MainUIManager : MonoBehaviour
     {
         // The old state picks the delay: a button being newly shown waits 0.3 s for the layer
         // slide.
-        bool enable = m_ButtonReturn.enabled;
+        bool wasEnabled = m_ButtonReturn.enabled;
         m_ButtonReturn.enabled = enabled;
         if (enabled)
         {
             TweenPosition tp = TweenPosition.Begin(m_ButtonReturn.gameObject, 0.3f, m_ButtonReturnEnable);
-            if (!enable)
+            if (!wasEnabled)
             {//change
                 tp.delay = 0.3f;
             }
@@ -183,7 +183,7 @@ public class MainUIManager : MonoBehaviour
     //layer
     public void pushLayer(MainLayerBase toLayer)
     {
-        //The backgroundɫ :Shade / ButtonReturn
+        //The background: Shade / ButtonReturn
         MainLayerBase preFromLayer = (MainLayerBase)m_ArrayList[m_ArrayList.Count - 1];
 
         // The current top slides out left while the new layer slides in from the right.

@@ -17,7 +17,7 @@ public class MyCarBrake : MonoBehaviour {
 	public int guiDepth;
 	private Color texColor;
 	float MaxY;
-	float tmpHeight;
+	float fullHeight;
 	float currentScale;
 	private bool isEnable = true;
 
@@ -123,7 +123,7 @@ public class MyCarBrake : MonoBehaviour {
 		// The bottom edge and full height are kept so that shrinking can anchor the texture to its
 		// bottom; currentScale restarts at 1, which is fully released.
 		MaxY = texRect.y + texRect.height;
-		tmpHeight = texRect.height;
+		fullHeight = texRect.height;
 		currentScale = 1;
 	}
 	
@@ -180,7 +180,7 @@ public class MyCarBrake : MonoBehaviour {
 			float continuousScale = 1-((currentScale -  PlayerControlConfig.minScale)/(PlayerControlConfig.maxScale - PlayerControlConfig.minScale));
 			PlayerControlConfig.playerInput.BrakeInput = continuousScale;
 			
-			texRect.height = tmpHeight * currentScale;
+			texRect.height = fullHeight * currentScale;
 			// Keeps the bottom edge fixed while the height shrinks.
 			texRect.y = MaxY - texRect.height;
 		}
@@ -227,7 +227,7 @@ public class MyCarBrake : MonoBehaviour {
             float continuousScale = 1 - ((currentScale - PlayerControlConfig.minScale) / (PlayerControlConfig.maxScale - PlayerControlConfig.minScale));
             PlayerControlConfig.playerInput.BrakeInput = continuousScale;
 
-            texRect.height = tmpHeight * currentScale;
+            texRect.height = fullHeight * currentScale;
             texRect.y = MaxY - texRect.height;
         }
 	}

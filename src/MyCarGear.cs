@@ -27,7 +27,7 @@ public class MyCarGear : MonoBehaviour {
 	private Color texColor;
 	
 	private STATE curState;
-	private Vector2 tempVector;
+	private Vector2 touchStartPosition;
 	private Vector2 curVector;
 	bool canChange; 
 	
@@ -139,20 +139,20 @@ public class MyCarGear : MonoBehaviour {
 		if((gesture.IsInRect(gearRect,true))&& IsEnable && isActivated){  
 			gearFingerIndex=gesture.fingerIndex;
 			isDraged = true;
-			tempVector = gesture.position;
+			touchStartPosition = gesture.position;
 			canChange = true;
 			if (curState==STATE.FORWARD) {
 				// gesture.position has its origin at the bottom of the screen while Rect uses the
 				// top, so the centre of the rect is flipped here. In forward gear a touch below
 				// that centre selects reverse.
-				if (tempVector.y < Screen.height - (gearRect.y + gearRect.height/2)) {
+				if (touchStartPosition.y < Screen.height - (gearRect.y + gearRect.height/2)) {
 					DragDown();
 					// After an immediate switch, canChange blocks a swipe during the same touch
 					// from switching again.
 					canChange = false;
 				}
 			} else {
-				if (tempVector.y > Screen.height - (gearRect.y + gearRect.height/2)) {
+				if (touchStartPosition.y > Screen.height - (gearRect.y + gearRect.height/2)) {
 					DragUp();
 					canChange = false;
 				}
@@ -166,14 +166,14 @@ public class MyCarGear : MonoBehaviour {
 				return;
 			}
 			curVector = gesture.position;
-			float temp = curVector.y - tempVector.y;
+			float deltaY = curVector.y - touchStartPosition.y;
 			// A swipe needs a vertical travel above 0.1 dpi units from the touch start, and only
 			// one gear change is allowed per touch.
-			if (Mathf.Abs(temp) > 0.1 * MathTools.dpi) {
-				if (temp > 0) {
+			if (Mathf.Abs(deltaY) > 0.1 * MathTools.dpi) {
+				if (deltaY > 0) {
 					DragUp();
 					canChange = false;
-				} else if (temp < 0) {
+				} else if (deltaY < 0) {
 					DragDown();
 					canChange = false;
 				}

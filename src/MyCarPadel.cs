@@ -33,7 +33,7 @@ public class MyCarPadel : MonoBehaviour {
 	public  bool isDraged=false;//是否在拖动
 	private  float startY;
 	private  float maxHeight;
-	private  float zengliang2;
+	private  float touchThrottleOffset;
 
 	private bool isEnable = true;
 
@@ -68,7 +68,7 @@ public class MyCarPadel : MonoBehaviour {
 	/// <summary>
 	/// 加减速缓动幅度
 	/// </summary>
-	private float zengliang = 0.2f;
+	private float throttleOffset = 0.2f;
 	/// <summary>
 	/// 加减速到最大的时间
 	/// </summary>
@@ -172,9 +172,9 @@ public class MyCarPadel : MonoBehaviour {
 		if((gesture.IsInRect(padelRect,true)) && isEnable && isActivated){  
 			padelFingerIndex=gesture.fingerIndex;
 			isDraged = true;
-			// zengliang2 adds a fixed offset of 0.2 to the throttle for the whole touch, so a
-			// fresh touch gives at least 0.2.
-			zengliang2 = zengliang;
+			// touchThrottleOffset adds a fixed offset of 0.2 to the throttle for the whole
+			// touch, so a fresh touch gives at least 0.2.
+			touchThrottleOffset = throttleOffset;
             //当手指点下油门杆，开始拖拽即视为游戏开始，相关动作开始
             GameUIManager.callback_StartGame();
 		}
@@ -211,7 +211,7 @@ public class MyCarPadel : MonoBehaviour {
 			// and the sum is capped at 1.
 			continuousScale = (padelDragRect.y - startY) / ( maxHeight - startY);
             
-			if ((continuousScale = continuousScale + zengliang2)>1)
+			if ((continuousScale = continuousScale + touchThrottleOffset)>1)
 			{
 				continuousScale = 1;
 			}
@@ -228,7 +228,7 @@ public class MyCarPadel : MonoBehaviour {
 		{
 			padelFingerIndex = -1;
 			isDraged = false;
-			zengliang2 = 0;
+			touchThrottleOffset = 0;
 			PlayerControlConfig.playerInput.ThrottleInput=0;
 		}
 	}
@@ -259,11 +259,9 @@ public class MyCarPadel : MonoBehaviour {
             }
 
             float dragRectY = 0;
-            float temp = 0;
             dragRectY = padelDragRect.y;
-            temp = Time.deltaTime;
             // The speed covers the full travel in alltime (0.5 s), whatever the screen size.
-            moveSpeed = Mathf.Abs(maxHeight - startY) * temp / alltime;
+            moveSpeed = Mathf.Abs(maxHeight - startY) * Time.deltaTime / alltime;
             if (dragRectY > startY)
             {
                 if (dragRectY - moveSpeed <= startY)

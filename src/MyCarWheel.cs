@@ -38,13 +38,13 @@ public class MyCarWheel : MonoBehaviour
 	private Color color;
 
 	private float angle;
-	private bool temp;
+	private bool isCounterClockwise;
 	private Vector2 pointOA;
     private Vector2 pointOB;
     private float sqrtOA;
     private float sqrtOB;
-    private float tempa;
-    private float qurtab; 
+    private float cosAngle;
+    private float lengthProduct; 
 
 	public Transform SteerWheel;	
 
@@ -194,7 +194,7 @@ public class MyCarWheel : MonoBehaviour
 						alpha = PlayerControlConfig.maxAlpha;
 					}
 					angle = getAngleByPt(prevPosition,gesture.position);
-					temp = judgeCounterClockWise(wheelPivotPoint,prevPosition,gesture.position);
+					isCounterClockwise = judgeCounterClockWise(wheelPivotPoint,prevPosition,gesture.position);
 					if(SteerWheel)
 					{
 						// The transform is first rotated back by the old angle and then by the new
@@ -202,7 +202,7 @@ public class MyCarWheel : MonoBehaviour
 						SteerWheel.Rotate(0,0,-wheelAngle);//旋转前先回到原来位置  
 					}
 					//逆时针
-					if(temp)
+					if(isCounterClockwise)
 					{
 						// The total angle is clamped to plus or minus wheelRotate, so 540 allows a
 						// turn and a half each way.
@@ -392,21 +392,21 @@ public class MyCarWheel : MonoBehaviour
         if (pointOB.x != 0 || pointOB.y != 0)
             sqrtOB = Mathf.Sqrt(Mathf.Pow(pointOB.x, 2) + Mathf.Pow(pointOB.y, 2));
 
-        qurtab = sqrtOA * sqrtOB;
+        lengthProduct = sqrtOA * sqrtOB;
         // A zero length vector has no direction, so no rotation is reported.
-        if (qurtab == 0)
+        if (lengthProduct == 0)
             return 0;
 
-        tempa = (pointOA.x * pointOB.x + pointOA.y * pointOB.y) / qurtab;
+        cosAngle = (pointOA.x * pointOB.x + pointOA.y * pointOB.y) / lengthProduct;
 
         // Rounding can push the cosine slightly past plus or minus one, which would make Acos
         // return NaN.
-        if (tempa > 1)
-            tempa = 1;
-        if (tempa < -1)
-            tempa = -1;
+        if (cosAngle > 1)
+            cosAngle = 1;
+        if (cosAngle < -1)
+            cosAngle = -1;
 
-        angle = Mathf.Acos(tempa);
+        angle = Mathf.Acos(cosAngle);
         angle = angle * 180/Mathf.PI;
         return angle;
 	}
@@ -420,8 +420,8 @@ public class MyCarWheel : MonoBehaviour
 		// Only p1, the GUI-space pivot, needs its y flipped; the other two are touch positions.
 		p1.y = Screen.height - p1.y;
 
-		float tempj = (p3.x - p2.x)*(p1.y - p2.y) - (p3.y - p2.y)*(p1.x - p2.x);
-		if(tempj < 0)
+		float cross = (p3.x - p2.x)*(p1.y - p2.y) - (p3.y - p2.y)*(p1.x - p2.x);
+		if(cross < 0)
 		{
 			return false;
 		}

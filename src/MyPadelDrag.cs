@@ -37,7 +37,7 @@ public class MyPadelDrag : MonoBehaviour
 	public bool isDraged = false;//防止不停放大判断
 	private Color texColor;//需要暂时保存的颜色
 	private float MaxY;//最大值组件的y值
-	private float tmpHeight;//组件高度
+	private float fullHeight;//组件高度
 	private float currentScale;//组件当前缩放大小
 	private float moveSpeed;//滑动速度
 
@@ -106,7 +106,7 @@ public class MyPadelDrag : MonoBehaviour
 		MaxY = texRect.y + texRect.height;//比例缩放最大值
 
 		// Full height is cached because texRect.height is overwritten on every frame of scaling.
-		tmpHeight = texRect.height; //缓存当前状态的高度
+		fullHeight = texRect.height; //缓存当前状态的高度
 
 		currentScale = 1;//当前缩放大小	
 	}		
@@ -177,16 +177,16 @@ public class MyPadelDrag : MonoBehaviour
 					currentScale = PlayerControlConfig.minScale;
 				}
 
-				float dua = 0;
+				float throttle = 0;
 
 				// Throttle rises as the pedal shrinks: at maxScale it is 0 and at minScale it is
 				// 1, so scale halfway between gives 0.5.
-				dua = 1 - (currentScale - PlayerControlConfig.minScale)/(PlayerControlConfig.maxScale-PlayerControlConfig.minScale);
-                PlayerControlConfig.playerInput.ThrottleInput = dua;
+				throttle = 1 - (currentScale - PlayerControlConfig.minScale)/(PlayerControlConfig.maxScale-PlayerControlConfig.minScale);
+                PlayerControlConfig.playerInput.ThrottleInput = throttle;
                 // Holding the pedal always clears the brake.
                 PlayerControlConfig.playerInput.BrakeInput = 0;//踏板和加速减速颠倒
 
-				texRect.height = tmpHeight * currentScale;
+				texRect.height = fullHeight * currentScale;
 				texRect.y = MaxY - texRect.height;
 			}
 		}
@@ -231,12 +231,12 @@ public class MyPadelDrag : MonoBehaviour
 				currentScale = PlayerControlConfig.maxScale;
 			}
 			
-			float dua = 0;
-			dua = 1 - (currentScale - PlayerControlConfig.minScale)/(PlayerControlConfig.maxScale-PlayerControlConfig.minScale);
+			float throttle = 0;
+			throttle = 1 - (currentScale - PlayerControlConfig.minScale)/(PlayerControlConfig.maxScale-PlayerControlConfig.minScale);
             // While released, throttle follows the scale back up, which sets it to 0 once the
             // pedal is full size.
-            PlayerControlConfig.playerInput.ThrottleInput = dua;
-			texRect.height = tmpHeight * currentScale;
+            PlayerControlConfig.playerInput.ThrottleInput = throttle;
+			texRect.height = fullHeight * currentScale;
 			texRect.y = MaxY - texRect.height;
 		}
 

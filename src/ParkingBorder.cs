@@ -29,12 +29,12 @@ public class ParkingBorder : MonoBehaviour
         {
             // Scrolls the texture down by offsetShiftY per second; wrapping below zero keeps the
             // offset in 0..1, e.g. -0.02 becomes 0.98.
-            float temp = offsetY - offsetShiftY * Time.deltaTime;
+            float offset = offsetY - offsetShiftY * Time.deltaTime;
 
-            if (temp < 0)
-                temp += 1;
+            if (offset < 0)
+                offset += 1;
 
-            SetTextureOffset(temp);
+            SetTextureOffset(offset);
         }
     }
 

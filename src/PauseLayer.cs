@@ -187,32 +187,32 @@ public class PauseLayer : GamePopUpBase {
 	            if (go == null)
 		            return ;
 
-	            Light l = go.GetComponent<Light>();
-	            if (l == null)
+	            Light light = go.GetComponent<Light>();
+	            if (light == null)
 		            return ;
 
 	            if (GameSave.instance.quality == GameSave.Quality.High)
 	            {
-        	           l.shadows = LightShadows.Soft;
-        	           l.shadowStrength = 0.9f;
+        	           light.shadows = LightShadows.Soft;
+        	           light.shadowStrength = 0.9f;
         	           // The Limousine car mode at level 7 uses a larger shadow bias than the
         	           // others.
         	           if (GameConfig.CarMode == CarMode.Limousine 
         	                   && GameConfig.Level == 7)
         	           {
-            	                   l.shadowBias = 0.35f;
-            	                   l.shadowNormalBias = 0f;
+            	                   light.shadowBias = 0.35f;
+            	                   light.shadowNormalBias = 0f;
 	                   }
 	                   else
 	                   {
-            	                   l.shadowBias = 0.2f;
-            	                   l.shadowNormalBias = 0f;	                     
+            	                   light.shadowBias = 0.2f;
+            	                   light.shadowNormalBias = 0f;	                     
 	                   }
 
 	            }
 	            else
 	            {
-        	           l.shadows = LightShadows.None;
+        	           light.shadows = LightShadows.None;
 	            }
 	    }
 

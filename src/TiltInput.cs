@@ -18,14 +18,14 @@ public class TiltInput : MonoBehaviour
         }
     }
     Gyroscope gyro;
-    bool gyroBool;
+    bool supportsGyro;
 
     void Start()
     {
         // Checked once at Start; the gyroscope must be enabled before it reports values.
-        gyroBool = SystemInfo.supportsGyroscope;
+        supportsGyro = SystemInfo.supportsGyroscope;
 
-        if (gyroBool)
+        if (supportsGyro)
         {
             gyro = Input.gyro;
             gyro.enabled = true;
@@ -35,7 +35,7 @@ public class TiltInput : MonoBehaviour
     void Update()
     {
         if (isEnable) {
-            if (gyroBool) {
+            if (supportsGyro) {
                 float gValue = gyro.gravity.x;
                 // Doubling makes about half of full tilt give full lock. Only the upper bound is
                 // clamped here; the SteerInput setter clamps the lower side to -1.

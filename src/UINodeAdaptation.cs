@@ -30,14 +30,14 @@ void Start()
 		float showMultiple = vec.y/ _UIRoot.activeHeight;
 		// Screen aspect over 16:9; e.g. 2048x1536 gives 1.333/1.778 = 0.75. With SCALE_X off, x is
 		// only stretched when that ratio is above 1.
-		float _screen = (vec.x*imageVec.y)/(vec.y*imageVec.x);
+		float aspectScale = (vec.x*imageVec.y)/(vec.y*imageVec.x);
 		if (SCALE_X) 
 		{
-			sc.x = _screen;
+			sc.x = aspectScale;
 		} 
-		else if (_screen > 1) 
+		else if (aspectScale > 1) 
 		{
-			sc.x = _screen;
+			sc.x = aspectScale;
 		}
 
 		transform.localScale = sc;

@@ -24,10 +24,10 @@ public class WalkPath : MonoBehaviour
 				
 				
 				//获取相机移动路线点
-				Vector3[] temp=iTweenPath.GetPath("Path");
+				Vector3[] path=iTweenPath.GetPath("Path");
 
 				//设置相机初始位置
-				m_camera.transform.localPosition=temp[0];
+				m_camera.transform.localPosition=path[0];
 
 
 				//设置跟随位置
@@ -35,22 +35,22 @@ public class WalkPath : MonoBehaviour
 				// The game enters Cruise before the flight starts.
 				GameStateManager.instance.gameState = GameStateManager.GameState.Cruise;
 				// A gravity-free Rigidbody is added to the camera before it is moved.
-				Rigidbody temp1=m_camera.AddComponent<Rigidbody>();
-				temp1.useGravity=false;
+				Rigidbody cameraBody=m_camera.AddComponent<Rigidbody>();
+				cameraBody.useGravity=false;
 		
 		//设置相机移动
-		if((int)GameConfig.CarMode == 0 && GameConfig.Level == 4){//对应K1-7
+		if(GameConfig.CarMode == CarMode.SmallCar && GameConfig.Level == 4){//对应K1-7
 				// This mode and level fly the path without a look target; all others keep facing
 				// m_lookAt.
-				iTween.MoveTo(m_camera, iTween.Hash("path", temp, "up", m_camera.transform.up,"time", m_walkTime, "oncomplete", "OnComplete", "oncompletetarget", gameObject, "easetype", "linear"));
+				iTween.MoveTo(m_camera, iTween.Hash("path", path, "up", m_camera.transform.up,"time", m_walkTime, "oncomplete", "OnComplete", "oncompletetarget", gameObject, "easetype", "linear"));
 		}else{
-				iTween.MoveTo(m_camera, iTween.Hash("path", temp,"looktarget", m_lookAt, "up", m_camera.transform.up, "time", m_walkTime, "oncomplete", "OnComplete", "oncompletetarget", gameObject, "easetype", "linear"));
+				iTween.MoveTo(m_camera, iTween.Hash("path", path,"looktarget", m_lookAt, "up", m_camera.transform.up, "time", m_walkTime, "oncomplete", "OnComplete", "oncompletetarget", gameObject, "easetype", "linear"));
 		}
 		
 		// The fade reads WalkPath.m_walkTime in its Start, so this component must stay on the same
 		// object.
-		CameraFade camerFade = gameObject.AddComponent<CameraFade>();
-		camerFade.cameraTexture = Resources.Load("CameraFade/CameraFade", typeof(Texture2D)) as Texture2D;
+		CameraFade cameraFade = gameObject.AddComponent<CameraFade>();
+		cameraFade.cameraTexture = Resources.Load("CameraFade/CameraFade", typeof(Texture2D)) as Texture2D;
 	}
 	[ContextMenu("Look at it!")]
 	public void LookAtIt ()
