@@ -11,12 +11,12 @@ public class GameFinishLayer : GamePopUpBase
 		// The static instance is set in Awake, so other code reading instance before this object
 		// wakes gets null.
 		GameFinishLayer._instance = this;
-		UIEventListener.Get(this.m_ButtonLevels.gameObject).onClick = new UIEventListener.VoidDelegate(this.OnLevels);
-		UIEventListener.Get(this.m_ButtonHome.gameObject).onClick = new UIEventListener.VoidDelegate(this.OnHome);
-		UIEventListener.Get(this.m_ButtonRetry.gameObject).onClick = new UIEventListener.VoidDelegate(this.OnRetry);
-		UIEventListener.Get(this.m_ButtonNext.gameObject).onClick = new UIEventListener.VoidDelegate(this.OnNext);
-		UIEventListener.Get(this.m_ButtonLeaderboard.gameObject).onClick = new UIEventListener.VoidDelegate(this.OnLeaderboard);
-		UIEventListener.Get(this.m_ButtonUpgrade.gameObject).onClick = new UIEventListener.VoidDelegate(this.OnUpgrade);
+		UIEventListener.Get(this.m_ButtonLevels.gameObject).onClick = this.OnLevels;
+		UIEventListener.Get(this.m_ButtonHome.gameObject).onClick = this.OnHome;
+		UIEventListener.Get(this.m_ButtonRetry.gameObject).onClick = this.OnRetry;
+		UIEventListener.Get(this.m_ButtonNext.gameObject).onClick = this.OnNext;
+		UIEventListener.Get(this.m_ButtonLeaderboard.gameObject).onClick = this.OnLeaderboard;
+		UIEventListener.Get(this.m_ButtonUpgrade.gameObject).onClick = this.OnUpgrade;
 		this.m_ButtonLeaderboard.gameObject.SetActive(false);
 		this.m_ButtonUpgrade.gameObject.SetActive(false);
 	}

@@ -5,9 +5,9 @@ public class GameHelpLayer : GamePopUpBase
 	private void Awake()
 	{
 		GameHelpLayer._instance = this;
-		UIEventListener.Get(this.m_ButtonClose.gameObject).onClick = new UIEventListener.VoidDelegate(this.OnClose);
-		UIEventListener.Get(this.m_ButtonPre.gameObject).onClick = new UIEventListener.VoidDelegate(this.OnPrePage);
-		UIEventListener.Get(this.m_ButtonNext.gameObject).onClick = new UIEventListener.VoidDelegate(this.OnNextPage);
+		UIEventListener.Get(this.m_ButtonClose.gameObject).onClick = this.OnClose;
+		UIEventListener.Get(this.m_ButtonPre.gameObject).onClick = this.OnPrePage;
+		UIEventListener.Get(this.m_ButtonNext.gameObject).onClick = this.OnNextPage;
 		this.m_ButtonNext.gameObject.SetActive(false);
 		this.m_ButtonPre.gameObject.SetActive(false);
 	}

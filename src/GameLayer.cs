@@ -7,13 +7,13 @@ public class GameLayer : MonoBehaviour
 	{
 		GameLayer._instance = this;
 		this.m_SpriteCountDown_Resume.gameObject.SetActive(false);
-		UIEventListener.Get(this.m_ButtonPause.gameObject).onClick = new UIEventListener.VoidDelegate(this.OnPause);
-		UIEventListener.Get(this.m_CameraTop.gameObject).onClick = new UIEventListener.VoidDelegate(this.OnCamera);
-		UIEventListener.Get(this.m_CameraF.gameObject).onClick = new UIEventListener.VoidDelegate(this.OnCamera);
-		UIEventListener.Get(this.m_CameraL.gameObject).onClick = new UIEventListener.VoidDelegate(this.OnCamera);
-		UIEventListener.Get(this.m_CameraB.gameObject).onClick = new UIEventListener.VoidDelegate(this.OnCamera);
-		UIEventListener.Get(this.m_CameraR.gameObject).onClick = new UIEventListener.VoidDelegate(this.OnCamera);
-		UIEventListener.Get(this.m_CameraIn.gameObject).onClick = new UIEventListener.VoidDelegate(this.OnCamera);
+		UIEventListener.Get(this.m_ButtonPause.gameObject).onClick = this.OnPause;
+		UIEventListener.Get(this.m_CameraTop.gameObject).onClick = this.OnCamera;
+		UIEventListener.Get(this.m_CameraF.gameObject).onClick = this.OnCamera;
+		UIEventListener.Get(this.m_CameraL.gameObject).onClick = this.OnCamera;
+		UIEventListener.Get(this.m_CameraB.gameObject).onClick = this.OnCamera;
+		UIEventListener.Get(this.m_CameraR.gameObject).onClick = this.OnCamera;
+		UIEventListener.Get(this.m_CameraIn.gameObject).onClick = this.OnCamera;
 		for (int i = 0; i < this.mSpriteLevel.Length; i++)
 		{
 			this.mSpriteLevel[i].gameObject.SetActive(false);

@@ -9,10 +9,10 @@ public class GameLayerMirror : MonoBehaviour
 	private void Awake()
 	{
 		GameLayerMirror._instance = this;
-		UIEventListener.Get(this.m_ButtonLeft.gameObject).onClick = new UIEventListener.VoidDelegate(this.OnShowLeftMirror);
-		UIEventListener.Get(this.m_ButtonRight.gameObject).onClick = new UIEventListener.VoidDelegate(this.OnShowRightMirror);
-		UIEventListener.Get(this.m_ButtonLeftMirror.gameObject).onClick = new UIEventListener.VoidDelegate(this.OnHideLeftMirror);
-		UIEventListener.Get(this.m_ButtonRightMirror.gameObject).onClick = new UIEventListener.VoidDelegate(this.OnHideRightMirror);
+		UIEventListener.Get(this.m_ButtonLeft.gameObject).onClick = this.OnShowLeftMirror;
+		UIEventListener.Get(this.m_ButtonRight.gameObject).onClick = this.OnShowRightMirror;
+		UIEventListener.Get(this.m_ButtonLeftMirror.gameObject).onClick = this.OnHideLeftMirror;
+		UIEventListener.Get(this.m_ButtonRightMirror.gameObject).onClick = this.OnHideRightMirror;
 		this.m_SpriteLeft = this.m_ButtonLeftMirror.GetComponentInChildren<UISprite>();
 		this.m_ColliderLeft = this.m_ButtonLeftMirror.GetComponent<BoxCollider>();
 		this.m_SpriteRight = this.m_ButtonRightMirror.GetComponentInChildren<UISprite>();
